@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class GameInitializer : MonoBehaviour {
+    [SerializeField] private string firstLevelToLoad;
+    [SerializeField] private CBManager cbManager;
+    [SerializeField] private KongregateAPI kAPI;
+    [SerializeField] private GameObject registerButton;
+    [SerializeField] private GameObject pleaseWait;
+    [SerializeField] private GameObject connectionLabel;
+    [SerializeField] private float timeout;
+    float ntime = 0;
+    void Update()
+    {
+        if(CBManager.Instance.IsUserObjectLoaded)
+        {
+            Application.LoadLevel(firstLevelToLoad);
+        }        
+
+        ntime += Time.deltaTime;
+        if (ntime >= timeout)
+        {
+            connectionLabel.SetActive(true);
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+namespace GamePlayUI
+{
+    public class ExitGameButton : MonoBehaviour
+    {
+        // button settings
+        void Awake()
+        {  // subscribe to event
+
+            UIButton pauseButton = GetComponent<UIButton>();
+            // Hooked in Awake so the handler is attached before any click can arrive.
+            EventDelegate.Add(pauseButton.onClick, exitGame);
+        }
+
+        void exitGame()
+        {
+            Application.Quit();
+            
+        }
+    }
+}

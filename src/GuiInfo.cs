@@ -1,0 +1,99 @@
+using UnityEngine;
+
+
+
+
+public class GuiInfo : MonoBehaviour {
+   
+    private static bool isMusicActive = true;
+    private static bool isFXActive = true;	
+	
+
+    /// <summary>
+    /// Defaults to StartingPage, the first enum member, until setPage is called.
+    /// </summary>
+    private static GuiInfo.EGuiPage guiPage;
+
+
+    private static bool isPaused;
+	
+	
+    private static int selectedLevel;
+
+    public enum EGuiPage { StartingPage, Options, LevelSelect, InGame, Pause, LevelComplete, StoreMain, Bikes, Hats, 
+        MultiplayerLobby, MultiplayerInGame, MultiplayerResults }
+    
+
+
+    public static void setPage(EGuiPage n)
+    {
+        guiPage = n;
+    }
+
+    public static EGuiPage getPage()
+    {
+        return guiPage;
+    }
+	
+	public static void Pause()
+	{
+		// Toggles isPaused. someBool records that the first branch just paused, so the second
+		// check does not undo it.
+		bool someBool = false;
+		if(!isPaused)
+		{
+			isPaused= true;
+			someBool = true;
+		}
+		if(isPaused&&!someBool)
+		{
+			isPaused = false;
+		}
+	}
+	
+	public static bool GetPause()
+	{return isPaused;}
+	
+	
+	
+    public static void SelectLevel(int n)
+    {
+
+    }
+
+    public static void setMusic()
+    {
+        // Toggles the flag; someBool keeps the second branch from undoing the first.
+        bool someBool = false;
+        if(isMusicActive)
+        {
+            isMusicActive = false;
+            someBool = true;
+        }
+        if(!isMusicActive && !someBool)
+        {
+            isMusicActive = true;
+        }
+    }
+
+    public static bool IsMusicActive()
+    {return isMusicActive;}
+	
+	public static void setFX()
+    {
+        // Same toggle as setMusic, applied to sound effects.
+        bool someBool = false;
+        if(isFXActive)
+        {
+            isFXActive = false;
+            someBool = true;
+        }
+        if(!isFXActive && !someBool)
+        {
+            isFXActive = true;
+        }
+    }
+
+    public static bool IsFXActive()
+    {return isFXActive;}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class RussianHat : Hat {
+
+    public override void HatPerk()
+    {
+        // Depends on the order of ItemManager.ItemList.
+        TiltControls.MainPlayer.assignItem(Items.ItemManager.Instance.ItemList[0]);
+    }
+}

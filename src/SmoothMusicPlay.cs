@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[RequireComponent (typeof(AudioSource))]
+public class SmoothMusicPlay : MonoBehaviour {
+    
+	// Use this for initialization
+	void Start () {
+        GetComponent<AudioSource>().Play();
+	}
+}
