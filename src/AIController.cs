@@ -22,17 +22,17 @@ public class AIController : MonoBehaviour
 
     void FixedUpdate()
     {
-        if (controls.LandingState == TiltControls.LAND_STATE_BOTH_WHEELS)
+        if (controls.LandingState == TiltControls.NOAIR)
         {
             float xrotation = controls.frame.transform.rotation.eulerAngles.x;
             // Angles wrap at 360, so 10 to 322 covers a nose-up pitch past 10 degrees.
             if (xrotation > 10.0f && xrotation < 322.0f)
             {
-                controls.processInput(LevelManager.BACK_WHEELIE, 1.0f);
+                controls.processInput(TiltControls.TILTBACK, 1.0f);
             }
             else if (xrotation < 350.0f && xrotation > 28.0f)
             {
-                controls.processInput(LevelManager.FLIP_FORWARD, 1.0f);
+                controls.processInput(TiltControls.TILTFORWARD, 1.0f);
             }
         }
     }
@@ -76,12 +76,12 @@ public class AIController : MonoBehaviour
                 }
                 else if (hit.tag == "Ramp")
                 {
-                    if (controls.LandingState != TiltControls.LAND_STATE_BOTH_WHEELS)
+                    if (controls.LandingState != TiltControls.NOAIR)
                     {
                         float xrotation = controls.frame.transform.rotation.eulerAngles.x;
                         if (xrotation < 355.0f && xrotation > 310.0f && Random.Range(0.0f, 1.0f) < wheelieBoostChance)
                         {
-                            controls.processInput(LevelManager.BACK_WHEELIE, 1.0f);
+                            controls.processInput(TiltControls.TILTBACK, 1.0f);
                         }
                     }
                 }

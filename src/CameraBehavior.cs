@@ -3,7 +3,7 @@ using UnityEngine;
 //Script to hold its own sets of behaviors for the 
 //playercam so that it can switch more easily
 
-public class CameraBehavior : MonoBehaviour {
+public partial class CameraBehavior : MonoBehaviour {
 	
 	/// <summary>
 	/// Sentinel telling subclasses no key was set.
@@ -67,6 +67,10 @@ public class CameraBehavior : MonoBehaviour {
 	
 	//Gets data for the behavior
 	protected object GetData(string key){
+		if (cameraData.ContainsKey(key))
+		{
+			return cameraData[key];
+		}
 		foreach (BehaviorData behavData in behaviorData) {
 			
 			if(behavData.key == key){
@@ -103,37 +107,9 @@ public class CameraBehavior : MonoBehaviour {
 			
 		}
 		
+		// A missing key only logs; callers receive null.
+		Debug.LogError("CameraBehavior key '" + key + "' does not have data set.");
 		return null;
-	}
-	
-	//easy set for data
-	protected void SetData(string key, object data){
-		foreach (BehaviorData behavData in behaviorData) {
-			
-			if(behavData.key == key){
-				
-				if(behavData.dataType == "GameObject"){
-					GameObject go = (GameObject)data;
-					// Stores the name, so GetData returns the first object with that name.
-					behavData.data = go.name;
-					
-				} else if(behavData.dataType == "Vector3"){
-					behavData.data = data.ToString();
-					
-				} else if(behavData.dataType == "int") {
-					behavData.data = ((int)data).ToString();
-					
-				} else if(behavData.dataType == "float") {
-					behavData.data = ((float)data).ToString();
-					
-				} else if(behavData.dataType == "bool") {
-					behavData.data = ((bool)data) ? "TRUE" : "FALSE";
-					
-				} else if(behavData.dataType == "string") {
-					behavData.data = (string)data;
-				}
-			}
-		}
 	}
 	
 	//Handles note that a camera behavior was ended and checks if we want to destroy non-reusable scripts on end

@@ -54,7 +54,7 @@ public class CharSetupTracker
     public void EquipNewItem(int itemID)
     {
         Store.ItemType type = Store.Instance.FindItemType(itemID);
-        if(type == Store.ItemType.Character)
+        if(type == Store.ItemType.CHAR)
         {
             CurrentCharIndex = itemID;
         }

@@ -14,7 +14,7 @@ public class FameGUI : MonoBehaviour {
     private void UpdateTime() {
 
         // At the cap there is no next fame to wait for, so the timer is hidden.
-        if (fameManager.PlayerFame >= FameManager.FAME_CAP)
+        if (fameManager.PlayerFame >= FameManager.MAX_FAME)
         {
             HideTimeLabel();
             return;
@@ -79,7 +79,7 @@ public class FameGUI : MonoBehaviour {
     private void CheckForFameBarMismatch() {
 
         // Each fame point needs exactly one sprite slot.
-        if (fameBars.Length != FameManager.FAME_CAP)
+        if (fameBars.Length != FameManager.MAX_FAME)
         {
             Debug.LogError("Fame & Fame Bar Mismatch.  Make sure the number of Fame Sprites matches Max Fame!!");
         }

@@ -375,7 +375,7 @@ public class IDManager : MonoBehaviour {
         return new UserObject
         {
             deviceID = SystemInfo.deviceUniqueIdentifier,
-            Fame = 5f,
+            Fame = 5,
             Coins = 0,
             CurrentChar = 100,
             CurrentHat = 499,

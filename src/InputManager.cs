@@ -56,27 +56,27 @@ public class InputManager : MonoBehaviour
                     || (!isHorizontalTilt && Input.GetKey(KeyCode.W))
                     || Input.GetKey(KeyCode.UpArrow))
             {
-                controls.processInput(LevelManager.FLIP_FORWARD, 1.0f);
+                controls.processInput(TiltControls.TILTFORWARD, 1.0f);
                 tilting = true;
             }
             else if ((isHorizontalTilt && Input.GetKey(KeyCode.A))
                     || (!isHorizontalTilt && Input.GetKey(KeyCode.S))
                     || Input.GetKey(KeyCode.DownArrow))
             {
-                controls.processInput(LevelManager.BACK_WHEELIE, 1.0f);
+                controls.processInput(TiltControls.TILTBACK, 1.0f);
                 tilting = true;
             }
 
             // Space sends both JUMP and BANISH_BAIL on the same frame.
             if (Input.GetKeyDown(KeyCode.Space))
             {
-                controls.processInput(LevelManager.JUMP, 1.0f);
+                controls.processInput(TiltControls.BUNNYHOP, 1.0f);
             }
             // S also steers or tilts depending on isHorizontalTilt, so LAND fires alongside that
             // input.
             if (Input.GetKeyDown(KeyCode.S))
             {
-                controls.processInput(LevelManager.LAND, 1.0f);
+                controls.processInput(TiltControls.STOMPDOWN, 1.0f);
             }
             if (Input.GetMouseButtonDown(1) || Input.GetKeyDown(KeyCode.E) || Input.GetKeyDown(KeyCode.LeftControl))
             {
@@ -88,7 +88,7 @@ public class InputManager : MonoBehaviour
             }
             if (Input.GetKeyDown(KeyCode.Space))
             {
-                controls.processInput(LevelManager.BANISH_BAIL, 1.0f);
+                controls.processInput(TiltControls.BAILCORRECTION, 1.0f);
             }
         }
 	}

@@ -705,7 +705,7 @@ public class TiltControls : MonoBehaviour
 		lastClip = clip;
 	}
 
-	public void processInput(int inputType, float leanFactor)
+	public void processInput(int inputType, float leanFactor = 1f)
 	{
 		// If you're bailing you only correct
 		if ((BailState == BAIL && inputType != BAILCORRECTION) || (boostState != NOBOOST && inputType == ACCELERATE))

@@ -46,7 +46,7 @@ namespace GameplayUI
                 // Hides the icon and clears the name, so Update shows an empty label after use.
                 transform.GetChild(0).GetComponent<UISprite>().enabled = false;
 				ButtonDownName = string.Empty;
-                TiltControls.MainPlayer.processInput((int)InputHandler.UniversalInput.UseItem);
+                TiltControls.MainPlayer.processInput((int)TiltControls.ITEM);
             }
         }
 

@@ -27,8 +27,8 @@ namespace GameplayUI
                 if (pressed)
                 {
                     mainBikeControls.processInput(isUpButton ?
-                        (int)InputHandler.UniversalInput.LaneUp :
-                        (int)InputHandler.UniversalInput.LaneDown);
+                        (int)TiltControls.SWITCHLANEUP :
+                        (int)TiltControls.SWITCHLANEDOWN);
                 }
                 // WaitForSeconds uses scaled time, so repeats stop while timeScale is 0.
                 yield return new WaitForSeconds(inputDelay);

@@ -1,0 +1,3 @@
+public enum CommonScenes {
+	Game = 2
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class ProxyAnimator : MonoBehaviour {
+	public Animator[] animController;
+}

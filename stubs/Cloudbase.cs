@@ -1,0 +1,94 @@
+// Stand-in for the Cloudbase.io client (a cloud database server): plain, in-process, documents kept in memory.
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+
+namespace Cloudbase.UI { }
+
+namespace Cloudbase.DataCommands { }
+
+namespace Cloudbase
+{
+	public enum CBConditionOperator { EQUALS }
+
+	public class CBHelperSearchCondition
+	{
+		public string field;
+		public CBConditionOperator op;
+		public object value;
+
+		public CBHelperSearchCondition(string field, CBConditionOperator op, object value)
+		{
+			this.field = field; this.op = op; this.value = value;
+		}
+
+		public bool Matches(JObject doc)
+		{
+			JToken v = doc[field];
+			return v != null && JToken.DeepEquals(v, value == null ? JValue.CreateNull() : JToken.FromObject(value));
+		}
+	}
+
+	public class CBResponseInfo
+	{
+		public bool postSuccess;
+		public string function;
+		public string OutputString;
+	}
+
+	public class CBHelper
+	{
+		static readonly Dictionary<string, List<JObject>> collections = new Dictionary<string, List<JObject>>();
+		string password;
+
+		internal static void Reset() { collections.Clear(); }
+
+		public CBHelper(string appCode, string appUniqueCode)
+		{
+			Debug.Log("Cloudbase: helper for app " + appCode);
+		}
+
+		public void SetPassword(string md5Password) { password = md5Password; }
+
+		static List<JObject> Collection(string name)
+		{
+			List<JObject> docs;
+			if (!collections.TryGetValue(name, out docs))
+				collections[name] = docs = new List<JObject>();
+			return docs;
+		}
+
+		static void Answer(Func<CBResponseInfo, bool> callback, string function, string output)
+		{
+			Debug.Log("Cloudbase: " + function + " -> " + output);
+			if (callback != null)
+				Host.Later(() => callback(new CBResponseInfo { postSuccess = true, function = function, OutputString = output }));
+		}
+
+		public void SearchDocument(string collection, CBHelperSearchCondition condition, Func<CBResponseInfo, bool> callback)
+		{
+			JArray found = new JArray();
+			foreach (JObject doc in Collection(collection))
+				if (condition.Matches(doc))
+					found.Add(doc.DeepClone());
+			Answer(callback, "search " + collection, found.ToString(Formatting.None));
+		}
+
+		public void InsertDocument(string collection, object document, Func<CBResponseInfo, bool> callback)
+		{
+			Collection(collection).Add(JObject.FromObject(document));
+			Answer(callback, "insert " + collection, "1 document inserted");
+		}
+
+		public void UpdateDocument(string collection, CBHelperSearchCondition condition, object document, Func<CBResponseInfo, bool> callback = null)
+		{
+			List<JObject> docs = Collection(collection);
+			int n = 0;
+			for (int i = 0; i < docs.Count; i++)
+				if (condition.Matches(docs[i])) { docs[i] = JObject.FromObject(document); n++; }
+			Answer(callback, "update " + collection, n + " document(s) updated");
+		}
+	}
+}
