@@ -103,7 +103,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody => collider.attachedRigidbody;
 		public GameObject gameObject => collider.gameObject;
 		public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
-		public Vector3 relativeVelocity { get; internal set; }
 	}
 
 	public static class Physics
@@ -162,9 +161,11 @@ namespace UnityEngine
 						Bounds cb = c.bounds, ob = o.bounds;
 						if (!Touch(cb, ob, 1e-3f)) continue;
 						if (!Has(touching, c, o)) touching.Add((c, o));
-						// Push out along the free axis of least penetration; stop the motion into the surface.
-						int axis = -1; float push = 0;
-						for (int i = 0; i < 3; i++)
+						// A body that came down onto another's top lands on it (so seams between pieces of a floor don't stop it);
+						// otherwise push out along the free axis of least penetration. The motion into the surface stops.
+						int axis = -1; float push = 0, land = ob.max.y - cb.min.y;
+						if (!rb.Frozen(1) && land > 0 && land <= 0.01f - v.y * dt) { axis = 1; push = land; }
+						else for (int i = 0; i < 3; i++)
 						{
 							if (rb.Frozen(i)) continue;
 							float up = ob.max[i] - cb.min[i], down = cb.max[i] - ob.min[i];
@@ -183,9 +184,8 @@ namespace UnityEngine
 			foreach (var (c, o) in touching)
 			{
 				if (Has(contacts, c, o)) continue;
-				Vector3 rel = (body[c]?.velocity ?? Vector3.zero) - (body[o]?.velocity ?? Vector3.zero);
-				events.Add(() => Send(c, "OnCollisionEnter", new Collision { collider = o, relativeVelocity = rel }));
-				events.Add(() => Send(o, "OnCollisionEnter", new Collision { collider = c, relativeVelocity = -rel }));
+				events.Add(() => Send(c, "OnCollisionEnter", new Collision { collider = o }));
+				events.Add(() => Send(o, "OnCollisionEnter", new Collision { collider = c }));
 			}
 			contacts = touching;
 

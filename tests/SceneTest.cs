@@ -1,0 +1,33 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts from an empty engine with the example's scenes and prefabs registered, fresh
+// PlayerPrefs and services, and the game's singletons cleared.
+public abstract class SceneTest : IDisposable
+{
+	static readonly string prefsFile = Path.Combine(Path.GetTempPath(), "game-tests-prefs.json");
+
+	protected SceneTest()
+	{
+		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile);
+		File.Delete(prefsFile);
+		Host.Reset();
+		foreach (Type t in typeof(IDManager).Assembly.GetTypes())
+			if (t.Namespace == null || t.Namespace == "Items" || t.Namespace == "GamePlayUI")
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsInitOnly && !f.IsLiteral && f.FieldType.IsAssignableFrom(t) && !t.ContainsGenericParameters)
+						f.SetValue(null, null);
+		PlayerPrefs.Reset();
+		PhotonNetwork.Reset();
+		Idnet.Idnet.Reset();
+		Cloudbase.CBHelper.Reset();
+		Program.Register();
+	}
+
+	public void Dispose() => Host.Reset();
+}
