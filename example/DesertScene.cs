@@ -1,13 +1,77 @@
-// Scene builder (filled by its issue).
+// Scene 3 "Desert": the OnGUI prototype (MainGUI pages, Spawner, Photon match) with the stage selection and main menu controller.
+using System.Reflection;
 using UnityEngine;
+using UserInterfaces;
 
 public static class DesertScene
 {
 	public static void Build()
 	{
+		MainGUI gui = Make("MainGUI").AddComponent<MainGUI>();
+		gui.buttonType1 = new GUISkin { name = "buttonType1" };
+		gui.settingsButton = new GUISkin { name = "settingsButton" };
+		gui.faceBookButton = new GUISkin { name = "faceBookButton" };
+		gui.emptySkin = new GUISkin { name = "emptySkin" };
+		gui.trophyLabel = new Texture2D(64, 64) { name = "trophy" };
+
+		Make("Start Count Down").AddComponent<UILabel>();
+		GameObject cam = Make("Main Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		foreach (string light in new[] { "RED", "YELLOW", "GREEN" }) Make(light, cam).AddComponent<Renderer>();
+		StartingLine line = cam.AddComponent<StartingLine>();
+		line.startTimer = 3f;
+		Set(line, "diffuse", new Material { name = "diffuse" });
+		Set(line, "emmisive", new Material { name = "emmisive" });
+
+		Spawner spawner = Make("Spawner").AddComponent<Spawner>();
+		spawner.playerPrefab = Rider("Rick");
+		spawner.networkPlayerPrefab = Rider("Yami");
+		Set(spawner, "AIPrefabs", new[] { Rider("Yami"), Rider("El Volcan"), Rider("Tough Guy") });
+		// A restart reloads this scene with the race page still up: the race spawns at once.
+		if (GuiInfo.getPage() == GuiInfo.EGuiPage.InGame) Make("SpawnOnLoad").AddComponent<SpawnOnLoad>();
+		Make("PhotonMultiplayerInstantiator").AddComponent<PhotonMultiplayerInstantiator>().prefab = Resources.Load<GameObject>("PhotonMultiplayer");
+
+		GameObject grid = Make("UI Grid", Make("Stage Scroll View"));
+		grid.AddComponent<UICenterOnChild>();
+		string[] stages = { "Desert", "Mountain", "Beach" };
+		UIButton[] buttons = new UIButton[stages.Length];
+		for (int i = 0; i < stages.Length; i++)
+		{
+			GameObject stage = Make(stages[i], grid);
+			stage.transform.localPosition = new Vector3(300f * i, 0f, 0f);
+			stage.AddComponent<BoxCollider>();
+			buttons[i] = stage.AddComponent<UIButton>();
+		}
+		Set(Make("StageSelectionManager").AddComponent<StageSelectionManager>(), "_stages", buttons);
+
+		GameObject main = Make("MainMenu"), settings = Make("SettingsMenu");
+		Make("Settings", Make("Buttons", main)).AddComponent<UIButton>();
+		Make("Exit", settings).AddComponent<UIPlayAnimation>();
+		MainMenuController menus = Make("MainMenuController").AddComponent<MainMenuController>();
+		Set(menus, "_mainMenu", main);
+		Set(menus, "_settingsMenu", settings);
 	}
 
 	public static void Prefabs()
 	{
+		GameObject pm = new GameObject("PhotonMultiplayer");
+		pm.AddComponent<PhotonView>();
+		pm.AddComponent<PhotonMultiplayer>();
+		Host.RegisterPrefab("PhotonMultiplayer", pm);
 	}
+
+	// TEMP until race's riders exist
+	static GameObject Rider(string n) { GameObject g = Resources.Load<GameObject>(n); if (g == null) { g = new GameObject(n); Host.RegisterPrefab(n, g); } return g; }
+
+	static GameObject Make(string name, GameObject parent = null)
+	{
+		GameObject g = new GameObject(name);
+		if (parent != null) g.transform.parent = parent.transform;
+		return g;
+	}
+
+	// Sets a private [SerializeField] as the inspector does.
+	static void Set(object o, string field, object value) =>
+		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
 }

@@ -58,11 +58,30 @@ public static class Program
 			case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg)); break;
 			case "keyup": Input.ReleaseKey((KeyCode)Enum.Parse(typeof(KeyCode), arg)); break;
 			case "gui": GUI.QueueClick(arg); break;
+			case "pos": // pos NAME: where an object is and how it is turned (and how fast its rigidbody moves)
+				Transform t = Find(arg)?.transform;
+				if (t != null) Console.WriteLine(arg + " at " + t.position + " turned " + t.eulerAngles + (t.GetComponent<Rigidbody>() is Rigidbody rb ? " moving " + rb.velocity : ""));
+				break;
+			case "sendnum": // sendnum NAME METHOD NUMBER: a message with a float, as a racer's script would send
+				string[] f = line.Split(' ');
+				Find(f[1])?.SendMessage(f[2], float.Parse(f[3]));
+				break;
+			case "join": PhotonNetwork.AddRemotePlayer(arg); break; // a remote player joins the room
+			case "room": PhotonNetwork.AddRemoteRoom(w[1], 1, 4, new ExitGames.Client.Photon.Hashtable { { "hostName", w[1] }, { "level", int.Parse(w[2]) } }); break;
+			case "send": // the web page's SendMessage: send NAME METHOD [ARG]
+				string[] m = (w.Length > 2 ? w[2] : "").Split(' ', 2);
+				Find(w[1])?.SendMessage(m[0], m.Length > 1 ? m[1] : null, SendMessageOptions.DontRequireReceiver);
+				break;
 			case "type":
 				UILabel input = Find(w[1])?.GetComponentInChildren<UILabel>();
 				if (input != null) input.text = w.Length > 2 ? w[2] : "";
 				break;
 			case "print":
+				if (arg == "gui")
+				{
+					Console.WriteLine("gui: " + string.Join(" | ", GUI.shown).Replace("\n", "; "));
+					break;
+				}
 				if (arg == "loadedLevel")
 				{
 					Console.WriteLine("loadedLevel: " + Application.loadedLevel + " " + Application.loadedLevelName);
@@ -76,10 +95,12 @@ public static class Program
 		}
 	}
 
-	// The active object of that name, as NGUI's camera would hit it.
+	// The active object of that name, as NGUI's camera would hit it ("NAME#N": the Nth of that name, from 0).
 	static GameObject Find(string name)
 	{
-		GameObject go = GameObject.Find(name);
+		int n = name.LastIndexOf('#');
+		GameObject go = n < 0 ? GameObject.Find(name) : UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
+			.Where(g => g.name == name.Substring(0, n)).ElementAtOrDefault(int.Parse(name.Substring(n + 1)));
 		if (go == null) Console.WriteLine("no active object named " + name);
 		return go;
 	}

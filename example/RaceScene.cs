@@ -1,13 +1,300 @@
-// Scene builder (filled by its issue).
+// Scene 2 "MainDesert" (the race: client, start line, HUD, results, camera, level select) and its rider and level prefabs.
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
+using Items;
 
 public static class RaceScene
 {
+	public const int BikeLayer = 8, CharacterLayer = 9, GroundLayer = 10, LaneLayer = 11;
+	public const float TrackLength = 200f;
+	public const string LevelPrefab = "Levels/Desert 1";
+	public static readonly string[] Riders = { "Rick", "Yami", "El Volcan", "Tough Guy" };
+
 	public static void Build()
 	{
+		GameObject cam = Go("Main Camera", null, 0, 6, 12);
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		cam.AddComponent<AudioSource>().clip = new AudioClip("Desert Race Music", 180f);
+		cam.AddComponent<LapHandler>().numberOfLaps = 2;
+		cam.AddComponent<CameraManager>();
+		cam.AddComponent<SplineController>().enabled = false;
+		cam.AddComponent<CameraLogic>();
+		Go("PreRace", cam.transform).AddComponent<PreRace>().CameraCuts = new[]
+		{
+			new PreRace.CameraCut { startPosition = new Vector3(12, 4, -150), endPosition = new Vector3(12, 4, -60), moveSpeed = 1, cutRotation = new Vector3(10, 200, 0) },
+			new PreRace.CameraCut { startPosition = new Vector3(-12, 6, 20), endPosition = new Vector3(-6, 4, 5), moveSpeed = 1, cutRotation = new Vector3(15, 150, 0) },
+		};
+		Go("TransitionToFollow", cam.transform).AddComponent<TransitionToFollow>().Set(t => { t.riderLocalOffset = new Vector3(0, 2.5f, 7); t.speed = 2; });
+		Go("FollowRiderLaneHeight", cam.transform).AddComponent<FollowRiderLaneHeight>().riderLocalOffset = new Vector3(0, 2.5f, 7);
+		Go("EndRace", cam.transform).AddComponent<EndRace>().Set(e => { e.PositionOffset = new Vector3(-4, 2, -6); e.RotationOffset = new Vector3(10, 150, 0); e.SmoothSpeed = 2; });
+		Go("FollowRider", cam.transform).AddComponent<FollowRider>().riderLocalOffset = new Vector3(0, 2.5f, 7);
+		Go("Boost", cam.transform).AddComponent<BoostCameraBehavior>();
+		Go("BikePL").AddComponent<DarkTonic.MasterAudio.PlaylistController>();
+		Go("LaneController").AddComponent<LaneController>().numberOfLanes = 4;
+		Go("EasyTouch").AddComponent<EasyTouch>();
+		Go("LevelSelector").AddComponent<LevelSelector>().levelRoots = new[] { Resources.Load<GameObject>(LevelPrefab) };
+		Go("ItemManager").AddComponent<ItemManager>();
+		Go("ItemEffectHandler").AddComponent<ItemEffectHandler>();
+		Go("Lightning Flash").AddComponent<GUITexture>().enabled = false;
+
+		GameObject line = Go("StartLine_Static");
+		float lx = -5;
+		foreach (string light in new[] { "RED", "YELLOW", "GREEN" }) Go(light, line.transform, lx++, 4, 0).AddComponent<Renderer>();
+		StartingLine start = line.AddComponent<StartingLine>();
+		start.startTimer = 3.5f;
+		Set(start, "diffuse", new Material { name = "Diffuse" });
+		Set(start, "emmisive", new Material { name = "Emissive" });
+
+		Transform ui = Go("UI Root").transform;
+		ui.gameObject.AddComponent<UIPanel>();
+		GameObject hud = Go("InGamePanel", ui);
+		InGamePanel panel = hud.AddComponent<InGamePanel>();
+		panel.parentObject = hud;
+		panel.bottomMessageDisplay = Label("MessageLabel", hud.transform);
+		panel.lapLabel = Label("LapLabel", hud.transform);
+		panel.timeLabel = Label("TimeLabel", hud.transform, "00'00'000");
+		panel.positionLabel = Label("PositionLabel", hud.transform);
+		panel.coins = Label("CoinsLabel", hud.transform, "0");
+		panel.playertags = new UILabel[4];
+		for (int i = 0; i < 4; i++)
+		{
+			panel.playertags[i] = Label("PlayerTag" + i, hud.transform);
+			panel.playertags[i].gameObject.AddComponent<UIFollowTarget>();
+			panel.playertags[i].gameObject.SetActive(false);
+		}
+		Label("Start Count Down", hud.transform);
+		Go("Turbo Meter", hud.transform).AddComponent<UISlider>();
+		GameObject item = Go("ItemButton", hud.transform);
+		item.AddComponent<UIButton>();
+		panel.itemButton = Go("ItemSprite", item.transform).AddComponent<UISprite>();
+		Set(item.AddComponent<GameplayUI.ItemButton>(), "itemLabel", Label("ItemLabel", hud.transform));
+		Button("PauseButton", hud.transform).gameObject.AddComponent<GamePlayUI.Pause>();
+		Button("RestartButton", hud.transform).gameObject.AddComponent<GamePlayUI.RestartButton>();
+		Button("ExitButton", hud.transform).gameObject.AddComponent<GamePlayUI.ExitGameButton>();
+		Go("LaneUpButton", hud.transform).AddComponent<GameplayUI.LaneChangeButton>();
+		Go("LaneDownButton", hud.transform).AddComponent<GameplayUI.LaneChangeButton>().isUpButton = false;
+		GameObject turbo = Go("TurboButton", hud.transform);
+		Go("TurboSprite", turbo.transform).AddComponent<UISprite>().spriteName = "Turbo Up";
+		turbo.AddComponent<GameplayUI.TurboButton>();
+		GamePlayUI.PositionMeter meter = Go("PositionMeter", hud.transform).AddComponent<GamePlayUI.PositionMeter>();
+		meter.positionIndicators = new PositionIndicator[4];
+		for (int i = 0; i < 4; i++)
+		{
+			PositionIndicator ind = meter.positionIndicators[i] = Go("Indicator" + i, meter.transform).AddComponent<PositionIndicator>();
+			ind.icon = Go("Icon", ind.transform).AddComponent<UISprite>();
+			ind.p1Label = Label("P1", ind.transform, "P1");
+			ind.p1Label.gameObject.SetActive(false);
+		}
+
+		GameObject loading = Go("LoadingScreen", ui);
+		GameObject startPanel = Go("StartPanel", ui);
+		GameObject startButton = Go("btnStart", startPanel.transform);
+		Set(startButton.AddComponent<btnStart>(), "startingLine", start);
+		startButton.SetActive(false);
+
+		GameObject resultsObj = Go("ResultsScreen", ui);
+		ResultsScreen results = resultsObj.AddComponent<ResultsScreen>();
+		GameObject resultsPanel = results.parentObject = Go("ResultsPanel", resultsObj.transform);
+		results.timeLabel = Label("ResultTime", resultsPanel.transform);
+		results.placeLabel = Label("ResultPlace", resultsPanel.transform);
+		results.coinsLabel = Label("ResultCoins", resultsPanel.transform);
+		Button("NextRaceButton", resultsPanel.transform, results, "OnNextRaceHit");
+		Button("QuitButton", resultsPanel.transform, results, "OnQuitHit");
+		Button("StoreButton", resultsPanel.transform, results, "OnStoreHit");
+		Label("LeaderboardTitle", resultsPanel.transform, "Leaderboard");
+		GameObject high = Go("EndGameHighscoreButton", resultsPanel.transform);
+		EndGameHighscoreButton highscore = high.AddComponent<EndGameHighscoreButton>();
+		highscore.button = high;
+		highscore.leaderboardLabel = Label("LeaderboardLabel", high.transform);
+		highscore.submitLabel = Label("SubmitLabel", high.transform, "Log In\nTo Save");
+		highscore.textLabel = Label("SubmitNote", high.transform, "Score saved").gameObject;
+		highscore.textLabel.SetActive(false);
+		resultsPanel.SetActive(false);
+
+		MessageBoard board = Go("MessageBoard", ui).AddComponent<MessageBoard>();
+		board.finishBoxes = new UIPlayerFinish[4];
+		for (int i = 0; i < 4; i++)
+		{
+			UIPlayerFinish row = board.finishBoxes[i] = Go("FinishRow" + (i + 1), resultsPanel.transform, -1000, -60 * i, 0).AddComponent<UIPlayerFinish>();
+			row.place = Label("Place", row.transform);
+			row.name = Label("Name", row.transform);
+			row.timeLabel = Label("Time", row.transform);
+			row.charImage = Go("Portrait", row.transform).AddComponent<UISprite>();
+			row.tweenDuration = 0.5f;
+		}
+		Go("MessageColors", ui).AddComponent<MessageColors>().Set(c =>
+		{
+			c.defaultMessageColor = Color.white; c.goodLandingMessageColor = new Color(0, 1, 0, 1); c.rampBoostMessageColor = new Color(0, 1, 1, 1);
+			c.barrierPopMessageColor = new Color(1, 0.92f, 0.016f, 1); c.slopeBoostColor = new Color(0, 0, 1, 1);
+			c.bailColor = new Color(1, 0, 0, 1); c.takeOutColor = new Color(1, 0, 1, 1);
+		});
+
+		GameObject clientObj = Go("ClientObject");
+		clientObj.AddComponent<PhotonView>().viewID = 1;
+		Client client = clientObj.AddComponent<Client>();
+		client.loadingScreen = loading.transform;
+		client.startMatch = startButton;
+		client.startingLine = start;
+		client.spawnPoint = Go("SpawnPoint", clientObj.transform).transform;
+		client.aiIsOn = true;
+		client.CharacterManager = new List<Client.CharacterObject>();
+		int price = 0;
+		foreach (string rider in Riders)
+		{
+			client.CharacterManager.Add(new Client.CharacterObject
+			{
+				name = rider, price = price, bikeTexture = new Texture2D(2, 2) { name = rider + " Bike" },
+				CharacterStats = new BikeStats { BailSounds = new[] { new AudioClip("Bail " + rider) }, VictorySounds = new[] { new AudioClip("Victory " + rider) } },
+			});
+			price += 250;
+		}
+		Set(client, "statusLabel", Label("StatusLabel", ui));
+		Go("GameplayAnalytics").AddComponent<GameplayAnalytics>().client = client;
 	}
 
 	public static void Prefabs()
 	{
+		LayerMask.SetLayer(BikeLayer, "Bike");
+		LayerMask.SetLayer(CharacterLayer, "Character");
+		LayerMask.SetLayer(GroundLayer, "Ground");
+		LayerMask.SetLayer(LaneLayer, "Lane");
+		foreach (string name in Riders) Host.RegisterPrefab(name, Rider(name));
+		Host.RegisterPrefab(LevelPrefab, Level());
 	}
+
+	// A bike facing +z in its own space (the race turns it to -z), its origin on the ground under its middle.
+	static GameObject Rider(string name)
+	{
+		GameObject r = Go(name);
+		r.tag = "Rider";
+		r.layer = BikeLayer;
+		Rigidbody rb = r.AddComponent<Rigidbody>();
+		rb.mass = 100;
+		rb.isKinematic = true;
+		BoxCollider body = r.AddComponent<BoxCollider>();
+		body.center = new Vector3(0, 0.5f, 0);
+		body.size = new Vector3(0.6f, 1, 1.8f);
+		SphereCollider bail = r.AddComponent<SphereCollider>();
+		bail.center = new Vector3(0, 0.5f, 0);
+		bail.enabled = false;
+		r.AddComponent<AudioSource>();
+		r.AddComponent<PhotonView>();
+		TiltControls tc = r.AddComponent<TiltControls>();
+		tc.frame = rb;
+		tc.rotationAcceleration = 100;
+		Set(tc, "laneMask", (LayerMask)(1 << LaneLayer));
+		Set(tc, "bikerMask", (LayerMask)(1 << BikeLayer));
+		tc.enabled = false;
+		r.AddComponent<InputManager>().enabled = false;
+		AIController ai = r.AddComponent<AIController>();
+		ai.lookAheadDistance = 6;
+		ai.lookAheadTimeInterval = 0.25f;
+		ai.enabled = false;
+		NetworkPlayer np = r.AddComponent<NetworkPlayer>();
+		r.AddComponent<ProxyAnimator>().animController = new Animator[1];
+		foreach (var (wheel, z) in new[] { ("WheelFront", 0.7f), ("WheelRear", -0.7f) })
+		{
+			GameObject w = Go(wheel, r.transform, 0, 0.3f, z);
+			w.layer = BikeLayer;
+			SphereCollider sc = w.AddComponent<SphereCollider>();
+			sc.radius = 0.3f;
+			sc.isTrigger = true;
+			w.AddComponent<Renderer>();
+			w.AddComponent<WheelTouch>().mask = 1 << GroundLayer;
+		}
+		Go("TrainingWheels", r.transform).SetActive(false);
+		Go("CamTrack", r.transform, 0, 2, -4);
+		Go("TagTarget", r.transform, 0, 2.2f, 0);
+		GameObject character = Go("Character", r.transform);
+		character.tag = "Character";
+		character.layer = CharacterLayer;
+		character.AddComponent<Animator>();
+		Go("HatJoint", character.transform, 0, 1.7f, 0).AddComponent<HatJoint>();
+		np.bike = Go("Bike", r.transform);
+		np.bike.AddComponent<Renderer>();
+		GameObject collector = Go("ItemCollector", r.transform, 0, 1.8f, 0);
+		collector.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0.4f);
+		Set(collector.AddComponent<ItemCollector>(), "tControl", tc);
+		return r;
+	}
+
+	// One lap of track along -z (copied per lap by LapHandler): ramp, boost pads, barriers, dirt, obstacle, kill trigger,
+	// coins, finish line and lap portal; lanes are at x = -2.625 + 1.75 n.
+	static GameObject Level()
+	{
+		GameObject level = Go("Desert 1");
+		Transform track = Go("Track", level.transform).transform;
+		track.tag = "Track";
+		track.gameObject.AddComponent<TrackData>();
+		GameObject ground = Go("Ground", track, 0, -5, -TrackLength / 2);
+		ground.tag = "TrackPiece";
+		ground.layer = GroundLayer;
+		ground.transform.localScale = new Vector3(8, 10, TrackLength);
+		ground.AddComponent<Renderer>();
+		ground.AddComponent<BoxCollider>();
+		Go("LevelEndEmpty", track, 0, 0, -TrackLength);
+		Trigger("Ramp", track, "Ramp", 0, -23, 8, 6).AddComponent<RampTrigger>();
+		Trigger("RampLaunch", track, "Boost", 0, -26.5f, 8, 1).AddComponent<Boost>().boostType = Boost.BoostType.RampLaunch;
+		Trigger("BoostPad", track, "Boost", 0, -45, 8, 1).AddComponent<Boost>().boostType = Boost.BoostType.GroundBoost;
+		Trigger("WheeliePad", track, "Boost", -2.625f, -80, 1.75f, 1).AddComponent<Boost>().performWheelie = true;
+		Trigger("Barrier", track, "Barrier", -2.625f, -88, 1.75f, 1).AddComponent<Barrier>();
+		Trigger("DirtPatch", track, "Dirt", -2.625f, -148, 1.75f, 10).AddComponent<DirtTrigger>();
+		GameObject rock = Go("Rock", track, -2.625f, 0.75f, -165);
+		rock.tag = "Obstacle";
+		rock.transform.localScale = new Vector3(1.5f, 1.5f, 1);
+		rock.AddComponent<BoxCollider>();
+		rock.AddComponent<Renderer>();
+		Trigger("KillTrigger", track, "Untagged", -0.875f, -174, 1.75f, 2).AddComponent<KillTrigger>().ResetNode = Go("ResetNode", track, -0.875f, 1, -179);
+		Trigger("Barrier", track, "Barrier", -0.875f, -184, 1.75f, 1).AddComponent<Barrier>();
+		for (int i = 0; i < 5; i++)
+		{
+			GameObject coin = Go("Coin", track, -0.875f, 1.8f, -188 - 2 * i);
+			coin.AddComponent<BoxCollider>().Set(c => { c.size = new Vector3(0.5f, 0.5f, 0.5f); c.isTrigger = true; });
+			coin.AddComponent<CoinObject>();
+		}
+		Trigger("FinishLine", track, "Untagged", 0, -TrackLength + 1.5f, 8, 1).AddComponent<FinishLine>();
+		GameObject portal = Trigger("LapPortal", track, "Untagged", 0, -TrackLength + 0.5f, 8, 1);
+		portal.AddComponent<LapPortal>().endPortal = Go("LapPortalEnd", portal.transform, 0, 0, -1).transform;
+		Go("BackGround", level.transform, 0, 20, -TrackLength / 2).tag = "BackGround";
+		Go("LevelEndProp", level.transform, 0, 0, -TrackLength).tag = "LevelEndProp";
+		return level;
+	}
+
+	// A trigger box on the ground, 0.8 high (below the riders' item collectors), centred at x and z.
+	static GameObject Trigger(string name, Transform parent, string tag, float x, float z, float width, float depth)
+	{
+		GameObject g = Go(name, parent, x, 0.4f, z);
+		g.tag = tag;
+		g.AddComponent<BoxCollider>().Set(c => { c.size = new Vector3(width, 0.8f, depth); c.isTrigger = true; });
+		return g;
+	}
+
+	static GameObject Go(string name, Transform parent = null, float x = 0, float y = 0, float z = 0)
+	{
+		var g = new GameObject(name);
+		if (parent != null) g.transform.parent = parent;
+		g.transform.localPosition = new Vector3(x, y, z);
+		return g;
+	}
+
+	static UILabel Label(string name, Transform parent, string text = "")
+	{
+		UILabel l = Go(name, parent).AddComponent<UILabel>();
+		l.text = text;
+		return l;
+	}
+
+	static UIButton Button(string name, Transform parent, MonoBehaviour target = null, string method = null)
+	{
+		UIButton b = Go(name, parent).AddComponent<UIButton>();
+		if (target != null) b.onClick.Add(new EventDelegate(target, method));
+		return b;
+	}
+
+	static T Set<T>(this T o, System.Action<T> set) { set(o); return o; }
+
+	static void Set(object o, string field, object value) =>
+		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
 }

@@ -69,6 +69,8 @@ public class BuyMoreCoins : MonoBehaviour
 
 	public void BringInPanel()
 	{
+		NGUITools.SetActive(buyMoreCoinsParent, true);
+		GUIBlocker.Instance.BlockGUI();
 	}
 
 	/// <summary>

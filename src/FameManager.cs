@@ -95,6 +95,13 @@ public class FameManager : MonoBehaviour
             return false;
         }
 
+        // The refill clock starts when fame drops below the cap.
+        if(playerFame >= MAX_FAME)
+        {
+            lastFameEarned = DateTime.UtcNow;
+        }
+        playerFame = playerFame - amount;
+        SaveFame();
         return true;
     }
 

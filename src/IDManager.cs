@@ -379,7 +379,7 @@ public class IDManager : MonoBehaviour {
             Coins = 0,
             CurrentChar = 100,
             CurrentHat = 499,
-            lastFameTimestamp = System.DateTime.Now.ToBinary(),
+            lastFameTimestamp = System.DateTime.UtcNow.ToBinary(),
             PurchasedItems = new int[] { },
             trackTimes = new TrackTime[] { },
             wins = 0,

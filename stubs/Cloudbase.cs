@@ -1,6 +1,7 @@
 // Stand-in for the Cloudbase.io client (a cloud database server): plain, in-process, documents kept in memory.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -63,8 +64,13 @@ namespace Cloudbase
 		static void Answer(Func<CBResponseInfo, bool> callback, string function, string output)
 		{
 			Debug.Log("Cloudbase: " + function + " -> " + output);
-			if (callback != null)
-				Host.Later(() => callback(new CBResponseInfo { postSuccess = true, function = function, OutputString = output }));
+			if (callback == null) return;
+			// The answer arrives next frame, or once CLOUDBASE_LATENCY seconds of game time have passed.
+			float.TryParse(Environment.GetEnvironmentVariable("CLOUDBASE_LATENCY"), NumberStyles.Float, CultureInfo.InvariantCulture, out float latency);
+			double due = Time.time + latency - 1e-6;
+			Action reply = null;
+			reply = () => { if (Time.time < due) Host.Later(reply); else callback(new CBResponseInfo { postSuccess = true, function = function, OutputString = output }); };
+			Host.Later(reply);
 		}
 
 		public void SearchDocument(string collection, CBHelperSearchCondition condition, Func<CBResponseInfo, bool> callback)

@@ -31,7 +31,7 @@ namespace UnityEngine
 		static List<string> drawing = new List<string>();
 		public static Color backgroundColor = Color.white;
 		public static GUISkin skin { get => current ?? defaultSkin; set => current = value; }
-		// Captions and texts drawn in the last finished OnGUI pass, in drawing order (for the host to read).
+		// Captions and texts drawn on screen in the last finished OnGUI pass, in drawing order (for the host to read).
 		public static IReadOnlyList<string> shown { get; private set; } = new List<string>();
 
 		public static void QueueClick(string caption) => clicks.Add(caption);
@@ -43,19 +43,23 @@ namespace UnityEngine
 			drawing = new List<string>();
 		}
 
-		// A queued click is taken by the first button drawn with its caption.
-		internal static bool Clicked(string caption)
+		// A queued click is taken by the first button drawn on screen with its caption.
+		internal static bool Clicked(string caption, Rect at = default) => Draw(at, caption) && clicks.Remove(caption);
+
+		// Only what lies on the screen is seen (and can be hit).
+		static bool Draw(Rect r, string text)
 		{
-			drawing.Add(caption);
-			return clicks.Remove(caption);
+			if (r.x >= Screen.width || r.y >= Screen.height || r.x + r.width < 0 || r.y + r.height < 0) return false;
+			drawing.Add(text);
+			return true;
 		}
 
-		public static bool Button(Rect position, string text) => Clicked(text);
-		public static bool RepeatButton(Rect position, string text) => Clicked(text);
-		public static void Label(Rect position, string text) => drawing.Add(text);
-		public static void Label(Rect position, string text, GUIStyle style) => drawing.Add(text);
+		public static bool Button(Rect position, string text) => Clicked(text, position);
+		public static bool RepeatButton(Rect position, string text) => Clicked(text, position);
+		public static void Label(Rect position, string text) => Draw(position, text);
+		public static void Label(Rect position, string text, GUIStyle style) => Draw(position, text);
 		public static void Label(Rect position, Texture image) { }
-		public static void Box(Rect position, string text) => drawing.Add(text);
+		public static void Box(Rect position, string text) => Draw(position, text);
 		internal static void Reset() { clicks.Clear(); drawing.Clear(); shown = new List<string>(); current = null; backgroundColor = Color.white; }
 	}
 

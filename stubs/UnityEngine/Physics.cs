@@ -152,6 +152,7 @@ namespace UnityEngine
 				Vector3 w = rb.angularVelocity;
 				for (int i = 0; i < 3; i++) if (rb.Frozen(i, true)) w[i] = 0;
 				if (w != Vector3.zero) rb.transform.rotation = Quaternion.AngleAxis(w.magnitude * Mathf.Rad2Deg * dt, w) * rb.transform.rotation;
+				bool rests = false;
 				foreach (Collider c in all)
 				{
 					if (c.isTrigger || body[c] != rb) continue;
@@ -161,6 +162,7 @@ namespace UnityEngine
 						Bounds cb = c.bounds, ob = o.bounds;
 						if (!Touch(cb, ob, 1e-3f)) continue;
 						if (!Has(touching, c, o)) touching.Add((c, o));
+						if (body[o] != null) continue; // two bodies only report their contact: only the static world pushes
 						// A body that came down onto another's top lands on it (so seams between pieces of a floor don't stop it);
 						// otherwise push out along the free axis of least penetration. The motion into the surface stops.
 						int axis = -1; float push = 0, land = ob.max.y - cb.min.y;
@@ -176,8 +178,13 @@ namespace UnityEngine
 						Vector3 d = Vector3.zero; d[axis] = push;
 						rb.transform.position += d;
 						if (v[axis] * push < 0) v[axis] = 0;
+						rests |= axis == 1 && push > 0;
 					}
 				}
+				// Resting on something, a body free to turn about its x axis tips level onto its base (gravity's torque, plainly).
+				Vector3 f = rb.transform.forward;
+				f.y = 0;
+				if (rests && !rb.Frozen(0, true) && f != Vector3.zero) rb.transform.rotation = Quaternion.Slerp(rb.transform.rotation, Quaternion.LookRotation(f), 10 * dt);
 				rb.velocity = v;
 			}
 
