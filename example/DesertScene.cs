@@ -25,9 +25,9 @@ public static class DesertScene
 		Set(line, "emmisive", new Material { name = "emmisive" });
 
 		Spawner spawner = Make("Spawner").AddComponent<Spawner>();
-		spawner.playerPrefab = Rider("Rick");
-		spawner.networkPlayerPrefab = Rider("Yami");
-		Set(spawner, "AIPrefabs", new[] { Rider("Yami"), Rider("El Volcan"), Rider("Tough Guy") });
+		spawner.playerPrefab = Resources.Load<GameObject>("Player Bike");
+		spawner.networkPlayerPrefab = Resources.Load<GameObject>("Network Bike");
+		Set(spawner, "AIPrefabs", new[] { Resources.Load<GameObject>("AI Bike") });
 		// A restart reloads this scene with the race page still up: the race spawns at once.
 		if (GuiInfo.getPage() == GuiInfo.EGuiPage.InGame) Make("SpawnOnLoad").AddComponent<SpawnOnLoad>();
 		Make("PhotonMultiplayerInstantiator").AddComponent<PhotonMultiplayerInstantiator>().prefab = Resources.Load<GameObject>("PhotonMultiplayer");
@@ -59,10 +59,9 @@ public static class DesertScene
 		pm.AddComponent<PhotonView>();
 		pm.AddComponent<PhotonMultiplayer>();
 		Host.RegisterPrefab("PhotonMultiplayer", pm);
+		// Plain racers: the race's riders need its Client, lanes and HUD, and a Photon owner (NetworkPlayer.Start).
+		foreach (string bike in new[] { "Player Bike", "Network Bike", "AI Bike" }) Host.RegisterPrefab(bike, new GameObject(bike));
 	}
-
-	// TEMP until race's riders exist
-	static GameObject Rider(string n) { GameObject g = Resources.Load<GameObject>(n); if (g == null) { g = new GameObject(n); Host.RegisterPrefab(n, g); } return g; }
 
 	static GameObject Make(string name, GameObject parent = null)
 	{

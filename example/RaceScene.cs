@@ -6,9 +6,9 @@ using Items;
 
 public static class RaceScene
 {
-	public const int BikeLayer = 8, CharacterLayer = 9, GroundLayer = 10, LaneLayer = 11;
+	const int GroundLayer = 10;
 	public const float TrackLength = 200f;
-	public const string LevelPrefab = "Levels/Desert 1";
+	const string LevelPrefab = "Levels/Desert 1";
 	public static readonly string[] Riders = { "Rick", "Yami", "El Volcan", "Tough Guy" };
 
 	public static void Build()
@@ -103,14 +103,12 @@ public static class RaceScene
 		Button("NextRaceButton", resultsPanel.transform, results, "OnNextRaceHit");
 		Button("QuitButton", resultsPanel.transform, results, "OnQuitHit");
 		Button("StoreButton", resultsPanel.transform, results, "OnStoreHit");
-		Label("LeaderboardTitle", resultsPanel.transform, "Leaderboard");
 		GameObject high = Go("EndGameHighscoreButton", resultsPanel.transform);
 		EndGameHighscoreButton highscore = high.AddComponent<EndGameHighscoreButton>();
 		highscore.button = high;
 		highscore.leaderboardLabel = Label("LeaderboardLabel", high.transform);
 		highscore.submitLabel = Label("SubmitLabel", high.transform, "Log In\nTo Save");
-		highscore.textLabel = Label("SubmitNote", high.transform, "Score saved").gameObject;
-		highscore.textLabel.SetActive(false);
+		highscore.textLabel = Label("LeaderboardTitle", resultsPanel.transform, "Leaderboard").gameObject;
 		resultsPanel.SetActive(false);
 
 		MessageBoard board = Go("MessageBoard", ui).AddComponent<MessageBoard>();
@@ -140,26 +138,18 @@ public static class RaceScene
 		client.spawnPoint = Go("SpawnPoint", clientObj.transform).transform;
 		client.aiIsOn = true;
 		client.CharacterManager = new List<Client.CharacterObject>();
-		int price = 0;
 		foreach (string rider in Riders)
-		{
 			client.CharacterManager.Add(new Client.CharacterObject
 			{
-				name = rider, price = price, bikeTexture = new Texture2D(2, 2) { name = rider + " Bike" },
-				CharacterStats = new BikeStats { BailSounds = new[] { new AudioClip("Bail " + rider) }, VictorySounds = new[] { new AudioClip("Victory " + rider) } },
+				name = rider, bikeTexture = new Texture2D(2, 2) { name = rider + " Bike" }, CharacterStats = new BikeStats { BailSounds = new[] { new AudioClip("Bail " + rider) } },
 			});
-			price += 250;
-		}
 		Set(client, "statusLabel", Label("StatusLabel", ui));
 		Go("GameplayAnalytics").AddComponent<GameplayAnalytics>().client = client;
 	}
 
 	public static void Prefabs()
 	{
-		LayerMask.SetLayer(BikeLayer, "Bike");
-		LayerMask.SetLayer(CharacterLayer, "Character");
 		LayerMask.SetLayer(GroundLayer, "Ground");
-		LayerMask.SetLayer(LaneLayer, "Lane");
 		foreach (string name in Riders) Host.RegisterPrefab(name, Rider(name));
 		Host.RegisterPrefab(LevelPrefab, Level());
 	}
@@ -169,7 +159,6 @@ public static class RaceScene
 	{
 		GameObject r = Go(name);
 		r.tag = "Rider";
-		r.layer = BikeLayer;
 		Rigidbody rb = r.AddComponent<Rigidbody>();
 		rb.mass = 100;
 		rb.isKinematic = true;
@@ -184,8 +173,6 @@ public static class RaceScene
 		TiltControls tc = r.AddComponent<TiltControls>();
 		tc.frame = rb;
 		tc.rotationAcceleration = 100;
-		Set(tc, "laneMask", (LayerMask)(1 << LaneLayer));
-		Set(tc, "bikerMask", (LayerMask)(1 << BikeLayer));
 		tc.enabled = false;
 		r.AddComponent<InputManager>().enabled = false;
 		AIController ai = r.AddComponent<AIController>();
@@ -197,7 +184,6 @@ public static class RaceScene
 		foreach (var (wheel, z) in new[] { ("WheelFront", 0.7f), ("WheelRear", -0.7f) })
 		{
 			GameObject w = Go(wheel, r.transform, 0, 0.3f, z);
-			w.layer = BikeLayer;
 			SphereCollider sc = w.AddComponent<SphereCollider>();
 			sc.radius = 0.3f;
 			sc.isTrigger = true;
@@ -209,7 +195,6 @@ public static class RaceScene
 		Go("TagTarget", r.transform, 0, 2.2f, 0);
 		GameObject character = Go("Character", r.transform);
 		character.tag = "Character";
-		character.layer = CharacterLayer;
 		character.AddComponent<Animator>();
 		Go("HatJoint", character.transform, 0, 1.7f, 0).AddComponent<HatJoint>();
 		np.bike = Go("Bike", r.transform);

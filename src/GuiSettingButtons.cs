@@ -52,9 +52,9 @@ public class GuiSettingButtons : MonoBehaviour
 			float buttonY2 = 2*(boxH/3);
 			string buttonText2 = "";
 			if(GuiInfo.IsFXActive())
-				buttonText2 = "Mute Music";
+				buttonText2 = "Mute Effects";
 			if(!GuiInfo.IsFXActive())
-				buttonText2 = "Unmute Music";
+				buttonText2 = "Unmute Effects";
 			
 			if(GUI.Button(new Rect(buttonX2, buttonY2, buttonW2, buttonH2), buttonText2))
 			{

@@ -52,6 +52,7 @@ public class MainGUI : MonoBehaviour {
 		     || currentPage == GuiInfo.EGuiPage.Options))
 		{
 			GuiTitleButtons.Display(buttonType1, settingsButton, faceBookButton);
+			GuiSettingButtons.Display(buttonType1, faceBookButton);
 		}
 		if (currentPage == GuiInfo.EGuiPage.InGame)
 		{

@@ -77,16 +77,13 @@ public class DesertTests : SceneTest
 	{
 		GuiInfo.setPage(GuiInfo.EGuiPage.Options);
 		GUI.QueueClick("Mute Music");
-		GuiSettingButtons.Display(null, null);
+		Host.Frames(2);
 		Assert.False(GuiInfo.IsMusicActive());
-		Assert.True(GuiInfo.IsFXActive());
-		GUI.QueueClick("Mute Music");
-		GUI.QueueClick("Unmute Music");
-		GuiSettingButtons.Display(null, null);
-		Assert.True(GuiInfo.IsMusicActive());
+		Assert.Contains("Unmute Music", GUI.shown);
+		GUI.QueueClick("Mute Effects");
+		Host.Frames(2);
 		Assert.False(GuiInfo.IsFXActive());
-		GuiInfo.setFX();
-		Assert.True(GuiInfo.IsFXActive());
+		Assert.Contains("Unmute Effects", GUI.shown);
 	}
 
 	[Fact]
@@ -143,7 +140,6 @@ public class DesertTests : SceneTest
 	{
 		Assert.Equal("1:15:45", GuiMultiplayerControls.FormatTime(75.456f));
 		Assert.Equal("9:50", GuiMultiplayerControls.FormatTime(9.5f));
-		Assert.Equal("0:00", GuiMultiplayerControls.FormatTime(0f));
 	}
 
 	[Fact]

@@ -27,6 +27,42 @@ public class ToolsTests : SceneTest
 	}
 
 	[Fact]
+	public void RaceRiders_NetBailBailsTheRider_OwnViewWritesItsPose_ARemoteRiderEasesTowardWhatItReads()
+	{
+		IDManager id = null;
+		Host.Build(() =>
+		{
+			id = new GameObject("IDManager").AddComponent<IDManager>();
+			typeof(IDManager).GetField("firstLevelToLoad", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(id, "MainDesert");
+		});
+		PlayerPrefs.SetInt("Level To Load", 0);
+		id.GuestLogin();
+		Host.Frames(4);
+		// A remote client's rider, as PUN instantiates it here: owned by that player, not driven by this client.
+		PhotonPlayer ana = PhotonNetwork.AddRemotePlayer("Ana");
+		ana.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "CharName", "Yami" }, { "CharHat", "" }, { "Nickname", "Ana" } });
+		GameObject prefab = Resources.Load<GameObject>("Yami");
+		prefab.GetComponent<PhotonView>().viewID = ana.ID * 1000 + 1;
+		NetworkPlayer remote = ((GameObject)UnityEngine.Object.Instantiate(prefab, new Vector3(1.75f, 0, 0), Quaternion.Euler(0, 180, 0))).GetComponent<NetworkPlayer>();
+		prefab.GetComponent<PhotonView>().viewID = 0;
+		GameObject.Find("btnStart").SendMessage("OnClick");
+		Host.Wait(3.6f);
+
+		TiltControls rider = TiltControls.MainPlayer;
+		rider.transform.Find("ItemCollector").gameObject.SendMessageUpwards("netBail");
+		Assert.Equal(TiltControls.BAIL, rider.BailState);
+		PhotonStream written = new PhotonStream(true, null);
+		rider.GetComponent<PhotonView>().SerializeView(written, null);
+		Assert.Equal(new object[] { rider.transform.position, rider.transform.eulerAngles.x }, written.ToArray());
+
+		remote.photonView.SerializeView(new PhotonStream(false, new object[] { new Vector3(1.75f, 0, -10), 20f }), null);
+		Host.Frames(1);
+		Assert.Equal(-1f, remote.transform.position.z, 3);
+		Assert.Equal(2f, remote.transform.eulerAngles.x, 3);
+		Assert.False(remote.GetComponent<AudioSource>().mute);
+	}
+
+	[Fact]
 	public void ItemSync_OwnViewWritesPositionThenPitch_OthersEaseTowardWhatTheyRead()
 	{
 		PhotonPlayer other = InRoom();
