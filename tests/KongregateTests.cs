@@ -9,16 +9,6 @@ using Xunit;
 
 public class KongregateTests : SceneTest
 {
-	internal static string Logged(Action run)
-	{
-		TextWriter before = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try { run(); }
-		finally { Console.SetOut(before); }
-		return log.ToString();
-	}
-
 	static UserObject[] Players()
 	{
 		UserObject[] found = null;

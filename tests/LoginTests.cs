@@ -11,16 +11,6 @@ public class LoginTests : SceneTest
 	static string Text(string name) => GameObject.Find(name).GetComponent<UILabel>().text;
 	static bool Blocked => GameObject.Find("Loading") != null;
 
-	static string Logged(Action run)
-	{
-		TextWriter before = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try { run(); }
-		finally { Console.SetOut(before); }
-		return log.ToString();
-	}
-
 	static UserObject Saved()
 	{
 		UserObject saved = null;

@@ -30,4 +30,16 @@ public abstract class SceneTest : IDisposable
 	}
 
 	public void Dispose() => Host.Reset();
+
+	// What the game printed while run ran.
+	protected static string Logged(Action run)
+	{
+		TextWriter before = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try { run(); }
+		finally { Console.SetOut(before); }
+		return log.ToString();
+	}
+
 }

@@ -8,8 +8,6 @@ using Xunit;
 
 public class ToolsTests : SceneTest
 {
-	static string Logged(Action run) => KongregateTests.Logged(run);
-
 	static PhotonPlayer InRoom()
 	{
 		PhotonNetwork.ConnectUsingSettings("v1");
