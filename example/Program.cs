@@ -66,6 +66,8 @@ public static class Program
 				string[] f = line.Split(' ');
 				Find(f[1])?.SendMessage(f[2], float.Parse(f[3]));
 				break;
+			case "pref": PlayerPrefs.SetInt(w[1], int.Parse(w[2])); break; // a saved number, as an earlier run left it
+			case "seed": UnityEngine.Random.seed = int.Parse(arg); break; // fixes the random sequence, as a replayed run
 			case "join": PhotonNetwork.AddRemotePlayer(arg); break; // a remote player joins the room
 			case "room": PhotonNetwork.AddRemoteRoom(w[1], 1, 4, new ExitGames.Client.Photon.Hashtable { { "hostName", w[1] }, { "level", int.Parse(w[2]) } }); break;
 			case "send": // the web page's SendMessage: send NAME METHOD [ARG]

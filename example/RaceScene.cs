@@ -1,4 +1,4 @@
-// Scene 2 "MainDesert" (the race: client, start line, HUD, results, camera, level select) and its rider and level prefabs.
+// Scene 2 "MainDesert" (the race: client, start line, HUD, results, camera, level select, items) and its rider, item and level prefabs.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -8,7 +8,7 @@ public static class RaceScene
 {
 	const int GroundLayer = 10;
 	public const float TrackLength = 200f;
-	const string LevelPrefab = "Levels/Desert 1";
+	const string LevelPrefab = "Levels/Desert 1", ItemsLevelPrefab = "Levels/Desert 2", Effect = "Effects/Explosion";
 	public static readonly string[] Riders = { "Rick", "Yami", "El Volcan", "Tough Guy" };
 
 	public static void Build()
@@ -34,8 +34,13 @@ public static class RaceScene
 		Go("BikePL").AddComponent<DarkTonic.MasterAudio.PlaylistController>();
 		Go("LaneController").AddComponent<LaneController>().numberOfLanes = 4;
 		Go("EasyTouch").AddComponent<EasyTouch>();
-		Go("LevelSelector").AddComponent<LevelSelector>().levelRoots = new[] { Resources.Load<GameObject>(LevelPrefab) };
-		Go("ItemManager").AddComponent<ItemManager>();
+		Go("LevelSelector").AddComponent<LevelSelector>().levelRoots = new[] { Resources.Load<GameObject>(LevelPrefab), Resources.Load<GameObject>(ItemsLevelPrefab) };
+		GameObject items = Go("ItemManager");
+		items.AddComponent<ItemManager>().ItemList = new Item[]
+		{
+			ItemOf<Caltrop>(items, "Caltrop"), ItemOf<Lightning>(items, "Lightning"), ItemOf<RCCarItem>(items, "RCCar"),
+			ItemOf<RollingBomb>(items, "Bomb"), ItemOf<TrainingWheels>(items, "TrainingWheels"),
+		};
 		Go("ItemEffectHandler").AddComponent<ItemEffectHandler>();
 		Go("Lightning Flash").AddComponent<GUITexture>().enabled = false;
 
@@ -152,19 +157,66 @@ public static class RaceScene
 		LayerMask.SetLayer(GroundLayer, "Ground");
 		foreach (string name in Riders) Host.RegisterPrefab(name, Rider(name));
 		Host.RegisterPrefab(LevelPrefab, Level());
+		GameObject fx = Go("Explosion");
+		fx.AddComponent<DestroyParticle>();
+		Host.RegisterPrefab(Effect, fx);
+		Transform boom = fx.transform;
+
+		GameObject caltrop = Go("Caltrop_Object");
+		caltrop.AddComponent<BoxCollider>().Set(c => { c.center = new Vector3(0, 0.2f, 0); c.size = new Vector3(0.8f, 0.4f, 0.8f); c.isTrigger = true; });
+		CaltropObject co = caltrop.AddComponent<CaltropObject>();
+		co.landmineEffect = boom;
+		Set(co, "trackMask", (LayerMask)(1 << GroundLayer));
+		Set(co, "caltropTimer", 30f);
+		caltrop.AddComponent<NetworkItem>();
+		caltrop.AddComponent<PhotonView>();
+		Host.RegisterPrefab("Caltrop_Object", caltrop);
+
+		// Vector3.back is the race direction: the bomb (at 40, faster than the riders) and the RC car run ahead of their user.
+		GameObject bomb = Go("Bomb_Object");
+		bomb.AddComponent<Rigidbody>();
+		bomb.AddComponent<SphereCollider>().Set(c => { c.center = new Vector3(0, 0.3f, 0); c.radius = 0.3f; });
+		BombObject bo = bomb.AddComponent<BombObject>();
+		bo.bombEffect = boom;
+		bo.enabled = false;
+		Set(bo, "bombSpeed", 40f);
+		bomb.AddComponent<PhotonView>();
+		Host.RegisterPrefab("Bomb_Object", bomb);
+
+		GameObject car = Go("RCCar_Object");
+		car.AddComponent<Rigidbody>().isKinematic = true;
+		car.AddComponent<BoxCollider>().Set(c => { c.center = new Vector3(0, 0.3f, 0); c.size = new Vector3(0.8f, 0.6f, 1.2f); c.isTrigger = true; });
+		car.AddComponent<NewRCCar>().Set(n => { n.Speed = 40; n.mask = 1 << GroundLayer; n.noTargetDestroyTime = 2; n.rcEffect = boom; n.enabled = false; });
+		car.AddComponent<PhotonView>();
+		Host.RegisterPrefab("RCCar_Object", car);
+		Host.RegisterPrefab(ItemsLevelPrefab, ItemsLevel(boom));
 	}
 
-	// A bike facing +z in its own space (the race turns it to -z), its origin on the ground under its middle.
+	static Item ItemOf<T>(GameObject manager, string sprite) where T : Item
+	{
+		T item = Go(sprite, manager.transform).AddComponent<T>();
+		Set(item, "_buttonSpriteName", sprite);
+		Set(item, "_buttonSpriteDown", sprite + " Down");
+		return item;
+	}
+
+	// A bike facing +z in its own space (the race turns it to -z), its origin on the ground under its middle. The root is a
+	// "Player" (what RC cars look for, their user's own root left out), its body child a "Rider" (for caltrops, bombs, kill
+	// triggers and the AI's look-ahead, which skips its own children); the wheels are solid so that no other rider's wheel
+	// ever enters the item collector as a trigger.
 	static GameObject Rider(string name)
 	{
 		GameObject r = Go(name);
-		r.tag = "Rider";
+		r.tag = "Player";
 		Rigidbody rb = r.AddComponent<Rigidbody>();
 		rb.mass = 100;
 		rb.isKinematic = true;
 		BoxCollider body = r.AddComponent<BoxCollider>();
 		body.center = new Vector3(0, 0.5f, 0);
 		body.size = new Vector3(0.6f, 1, 1.8f);
+		GameObject riderBody = Go("RiderBody", r.transform);
+		riderBody.tag = "Rider";
+		riderBody.AddComponent<BoxCollider>().Set(c => { c.center = body.center; c.size = body.size; });
 		SphereCollider bail = r.AddComponent<SphereCollider>();
 		bail.center = new Vector3(0, 0.5f, 0);
 		bail.enabled = false;
@@ -176,8 +228,8 @@ public static class RaceScene
 		tc.enabled = false;
 		r.AddComponent<InputManager>().enabled = false;
 		AIController ai = r.AddComponent<AIController>();
-		ai.lookAheadDistance = 6;
-		ai.lookAheadTimeInterval = 0.25f;
+		ai.lookAheadDistance = 12;
+		ai.lookAheadTimeInterval = 0.1f;
 		ai.enabled = false;
 		NetworkPlayer np = r.AddComponent<NetworkPlayer>();
 		r.AddComponent<ProxyAnimator>().animController = new Animator[1];
@@ -185,8 +237,7 @@ public static class RaceScene
 		{
 			GameObject w = Go(wheel, r.transform, 0, 0.3f, z);
 			SphereCollider sc = w.AddComponent<SphereCollider>();
-			sc.radius = 0.3f;
-			sc.isTrigger = true;
+			sc.radius = 0.2f;
 			w.AddComponent<Renderer>();
 			w.AddComponent<WheelTouch>().mask = 1 << GroundLayer;
 		}
@@ -239,13 +290,77 @@ public static class RaceScene
 			coin.AddComponent<BoxCollider>().Set(c => { c.size = new Vector3(0.5f, 0.5f, 0.5f); c.isTrigger = true; });
 			coin.AddComponent<CoinObject>();
 		}
+		LapEnd(level, track);
+		return level;
+	}
+
+	static void LapEnd(GameObject level, Transform track)
+	{
 		Trigger("FinishLine", track, "Untagged", 0, -TrackLength + 1.5f, 8, 1).AddComponent<FinishLine>();
 		GameObject portal = Trigger("LapPortal", track, "Untagged", 0, -TrackLength + 0.5f, 8, 1);
 		portal.AddComponent<LapPortal>().endPortal = Go("LapPortalEnd", portal.transform, 0, 0, -1).transform;
 		Go("BackGround", level.transform, 0, 20, -TrackLength / 2).tag = "BackGround";
 		Go("LevelEndProp", level.transform, 0, 0, -TrackLength).tag = "LevelEndProp";
+	}
+
+	// The items lap (level 1): item boxes, rocks and barriers for the AI's look-ahead, a barrier across the lanes (wheelie pads
+	// before it but in lane 0) and a ramp after it, coins, and an RC car on lane 1 ahead of the start (it drives from the
+	// level's load). The track surface is a thin slab over the ground, so a caltrop dropped at a rider's feet finds it.
+	static GameObject ItemsLevel(Transform boom)
+	{
+		GameObject level = Go("Desert 2");
+		Transform track = Go("Track", level.transform).transform;
+		track.tag = "Track";
+		track.gameObject.AddComponent<TrackData>();
+		GameObject surface = Go("Surface", track, 0, -0.05f, -TrackLength / 2);
+		surface.tag = "TrackPiece";
+		surface.transform.localScale = new Vector3(8, 0.1f, TrackLength);
+		surface.AddComponent<Renderer>();
+		GameObject ground = Go("Ground", track, 0, -5.1f, -TrackLength / 2);
+		ground.transform.localScale = new Vector3(8, 10, TrackLength);
+		foreach (GameObject g in new[] { surface, ground })
+		{
+			g.layer = GroundLayer;
+			g.AddComponent<BoxCollider>();
+		}
+		Go("LevelEndEmpty", track, 0, 0, -TrackLength);
+		foreach (var (lane, z) in new[] { (0, -8f), (0, -60f), (0, -100f), (1, -110f), (2, -110f), (3, -110f), (0, -150f), (0, -185f) })
+		{
+			GameObject box = Go("ItemBox", track, Lane(lane), 1.8f, z);
+			box.AddComponent<BoxCollider>().Set(c => { c.size = Vector3.one; c.isTrigger = true; });
+			box.AddComponent<RandomItemBox>();
+		}
+		foreach (var (rock, barrier, z) in new[] { (1, 2, -45f), (3, 2, -95f) })
+		{
+			GameObject r = Go("Rock", track, Lane(rock), 0.75f, z);
+			r.tag = "Obstacle";
+			r.transform.localScale = new Vector3(1.5f, 1.5f, 1);
+			r.AddComponent<BoxCollider>();
+			Trigger("Barrier", track, "Barrier", Lane(barrier), z, 1.75f, 1).AddComponent<Barrier>();
+		}
+		for (int lane = 0; lane < 4; lane++)
+		{
+			if (lane > 0) Trigger("WheeliePad", track, "Boost", Lane(lane), -122, 1.75f, 1).AddComponent<Boost>().performWheelie = true;
+			Trigger("Barrier", track, "Barrier", Lane(lane), -130, 1.75f, 1).AddComponent<Barrier>();
+		}
+		Trigger("Ramp", track, "Ramp", 0, -140, 8, 10).AddComponent<RampTrigger>();
+		for (int i = 0; i < 5; i++)
+		{
+			GameObject coin = Go("Coin", track, Lane(0), 1.8f, -160 - 2 * i);
+			coin.AddComponent<BoxCollider>().Set(c => { c.size = new Vector3(0.5f, 0.5f, 0.5f); c.isTrigger = true; });
+			coin.AddComponent<CoinObject>();
+		}
+		LapEnd(level, track);
+		GameObject car = Go("RC Car", level.transform, Lane(1), 0, -25);
+		car.AddComponent<Rigidbody>();
+		car.AddComponent<BoxCollider>().Set(c => { c.center = new Vector3(0, 0.3f, 0); c.size = new Vector3(0.8f, 0.6f, 1.2f); });
+		RCCarControls rc = car.AddComponent<RCCarControls>();
+		rc.rcEffect = boom;
+		Set(rc, "carSpeed", 10f);
 		return level;
 	}
+
+	static float Lane(int n) => -2.625f + 1.75f * n;
 
 	// A trigger box on the ground, 0.8 high (below the riders' item collectors), centred at x and z.
 	static GameObject Trigger(string name, Transform parent, string tag, float x, float z, float width, float depth)

@@ -133,11 +133,11 @@ public class AIController : MonoBehaviour
                         }
                         else if (!obstacles[controls.Lane + 1])
                         {
-                            controls.processInput(4, 1.0f);
+                            controls.processInput(3, 1.0f);
                         }
                         else
                         {
-                            controls.processInput(3, 1.0f);
+                            controls.processInput(4, 1.0f);
                         }
                         break;
                     case 3: //right lane

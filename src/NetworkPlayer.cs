@@ -36,6 +36,10 @@ public class NetworkPlayer : Photon.MonoBehaviour
 
 		GameObject go = transform.FindChildByTag("Character").gameObject;
 
+		playerTC = GetComponent<TiltControls>();
+		//gets the a list of stats from the master dontdestroy object; before the hat, whose perk adds to them
+		playerTC.CharStats = co.CharacterStats;
+
 		// On the master, a rider counts as computer-run unless the slot just taken is the master's
 		// own character index; the master's own rider keeps its chosen hat and is not treated as
 		// AI.
@@ -48,7 +52,6 @@ public class NetworkPlayer : Photon.MonoBehaviour
 		{
 			HatPopper.PlaceClientHat(go, photonView.owner.customProperties["CharHat"].ToString(), photonView.isMine);
 		}
-		playerTC = GetComponent<TiltControls>();
 		Client.Instance.startingLine.onStart += playerTC.onStart;
 
 		bike.GetComponent<Renderer>().material.mainTexture = co.bikeTexture;
@@ -58,9 +61,6 @@ public class NetworkPlayer : Photon.MonoBehaviour
 		go.transform.parent = transform;
 		go.transform.localPosition = new Vector3(0, -0, 0);
 		go.transform.localRotation = Quaternion.identity;
-
-		//gets the a list of stats from the master dontdestroy object
-		playerTC.CharStats = co.CharacterStats;
 
 		if (GetComponent<AIController>().enabled)
 		{

@@ -246,6 +246,8 @@ public class TiltControls : MonoBehaviour
 
 	private void Awake()
 	{
+		AIPlayer = GetComponent<AIController>();
+
 		if (LaneController.Instance != null)
 		{
 			racerID = lane = LaneController.Instance.RequestLane();
@@ -271,8 +273,6 @@ public class TiltControls : MonoBehaviour
 		bailCollider = GetComponent<SphereCollider>();
 
 		ItemEffectHandler.Instance.registerPlayer(this);
-
-		AIPlayer = GetComponent<AIController>();
 
 		inputScript = GetComponent<InputManager>();
 
