@@ -261,9 +261,7 @@ public static class RaceScene
 	static GameObject Level()
 	{
 		GameObject level = Go("Desert 1");
-		Transform track = Go("Track", level.transform).transform;
-		track.tag = "Track";
-		track.gameObject.AddComponent<TrackData>();
+		Transform track = Track(level);
 		GameObject ground = Go("Ground", track, 0, -5, -TrackLength / 2);
 		ground.tag = "TrackPiece";
 		ground.layer = GroundLayer;
@@ -294,6 +292,14 @@ public static class RaceScene
 		return level;
 	}
 
+	static Transform Track(GameObject level)
+	{
+		Transform track = Go("Track", level.transform).transform;
+		track.tag = "Track";
+		track.gameObject.AddComponent<TrackData>();
+		return track;
+	}
+
 	static void LapEnd(GameObject level, Transform track)
 	{
 		Trigger("FinishLine", track, "Untagged", 0, -TrackLength + 1.5f, 8, 1).AddComponent<FinishLine>();
@@ -309,9 +315,7 @@ public static class RaceScene
 	static GameObject ItemsLevel(Transform boom)
 	{
 		GameObject level = Go("Desert 2");
-		Transform track = Go("Track", level.transform).transform;
-		track.tag = "Track";
-		track.gameObject.AddComponent<TrackData>();
+		Transform track = Track(level);
 		GameObject surface = Go("Surface", track, 0, -0.05f, -TrackLength / 2);
 		surface.tag = "TrackPiece";
 		surface.transform.localScale = new Vector3(8, 0.1f, TrackLength);
