@@ -1,6 +1,6 @@
 // Scene 3 "Desert": the OnGUI prototype (MainGUI pages, Spawner, Photon match) with the stage selection and main menu controller.
-using System.Reflection;
 using UnityEngine;
+using static Program;
 using UserInterfaces;
 
 public static class DesertScene
@@ -63,14 +63,5 @@ public static class DesertScene
 		foreach (string bike in new[] { "Player Bike", "Network Bike", "AI Bike" }) Host.RegisterPrefab(bike, new GameObject(bike));
 	}
 
-	static GameObject Make(string name, GameObject parent = null)
-	{
-		GameObject g = new GameObject(name);
-		if (parent != null) g.transform.parent = parent.transform;
-		return g;
-	}
-
 	// Sets a private [SerializeField] as the inspector does.
-	static void Set(object o, string field, object value) =>
-		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
 }

@@ -1,6 +1,6 @@
 // Scene 4 "Kongregate": the Kongregate/Cloudbase boot (GameInitializer, CBManager, KongregateAPI with KongoDebug, IDManager).
-using System.Reflection;
 using UnityEngine;
+using static Program;
 
 public static class KongregateScene
 {
@@ -38,6 +38,4 @@ public static class KongregateScene
 	}
 
 	// The inspector's part: a serialized private field.
-	static void Set(object target, string field, object value) =>
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 }

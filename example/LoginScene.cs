@@ -1,6 +1,6 @@
 // Scene 0 "Login": IDManager, sign-in buttons, player name window, GUI blocker, analytics.
-using System.Reflection;
 using UnityEngine;
+using static Program;
 
 public static class LoginScene
 {
@@ -58,13 +58,6 @@ public static class LoginScene
 		viewer.enabled = false;
 	}
 
-	static GameObject Make(string name, GameObject parent = null)
-	{
-		GameObject g = new GameObject(name);
-		if (parent != null) g.transform.parent = parent.transform;
-		return g;
-	}
-
 	static UILabel Label(string name, GameObject parent, string text)
 	{
 		UILabel l = Make(name, parent).AddComponent<UILabel>();
@@ -73,6 +66,4 @@ public static class LoginScene
 	}
 
 	// Sets a private [SerializeField] as the inspector does.
-	static void Set(object o, string field, object value) =>
-		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
 }

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class Program
@@ -105,5 +106,17 @@ public static class Program
 			.Where(g => g.name == name.Substring(0, n)).ElementAtOrDefault(int.Parse(name.Substring(n + 1)));
 		if (go == null) Console.WriteLine("no active object named " + name);
 		return go;
+	}
+
+	// For the scene builders: an inspector field, private ones too, as the editor sets it.
+	public static void Set(object o, string field, object value) =>
+		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
+
+	// For the scene builders: a new object, under parent when one is given.
+	public static GameObject Make(string name, GameObject parent = null)
+	{
+		GameObject g = new GameObject(name);
+		if (parent != null) g.transform.parent = parent.transform;
+		return g;
 	}
 }

@@ -1,7 +1,7 @@
 // Scene 2 "MainDesert" (the race: client, start line, HUD, results, camera, level select, items) and its rider, item and level prefabs.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
+using static Program;
 using Items;
 
 public static class RaceScene
@@ -26,9 +26,9 @@ public static class RaceScene
 			new PreRace.CameraCut { startPosition = new Vector3(12, 4, -150), endPosition = new Vector3(12, 4, -60), moveSpeed = 1, cutRotation = new Vector3(10, 200, 0) },
 			new PreRace.CameraCut { startPosition = new Vector3(-12, 6, 20), endPosition = new Vector3(-6, 4, 5), moveSpeed = 1, cutRotation = new Vector3(15, 150, 0) },
 		};
-		Go("TransitionToFollow", cam.transform).AddComponent<TransitionToFollow>().Set(t => { t.riderLocalOffset = new Vector3(0, 2.5f, 7); t.speed = 2; });
+		Go("TransitionToFollow", cam.transform).AddComponent<TransitionToFollow>().With(t => { t.riderLocalOffset = new Vector3(0, 2.5f, 7); t.speed = 2; });
 		Go("FollowRiderLaneHeight", cam.transform).AddComponent<FollowRiderLaneHeight>().riderLocalOffset = new Vector3(0, 2.5f, 7);
-		Go("EndRace", cam.transform).AddComponent<EndRace>().Set(e => { e.PositionOffset = new Vector3(-4, 2, -6); e.RotationOffset = new Vector3(10, 150, 0); e.SmoothSpeed = 2; });
+		Go("EndRace", cam.transform).AddComponent<EndRace>().With(e => { e.PositionOffset = new Vector3(-4, 2, -6); e.RotationOffset = new Vector3(10, 150, 0); e.SmoothSpeed = 2; });
 		Go("FollowRider", cam.transform).AddComponent<FollowRider>().riderLocalOffset = new Vector3(0, 2.5f, 7);
 		Go("Boost", cam.transform).AddComponent<BoostCameraBehavior>();
 		Go("BikePL").AddComponent<DarkTonic.MasterAudio.PlaylistController>();
@@ -127,7 +127,7 @@ public static class RaceScene
 			row.charImage = Go("Portrait", row.transform).AddComponent<UISprite>();
 			row.tweenDuration = 0.5f;
 		}
-		Go("MessageColors", ui).AddComponent<MessageColors>().Set(c =>
+		Go("MessageColors", ui).AddComponent<MessageColors>().With(c =>
 		{
 			c.defaultMessageColor = Color.white; c.goodLandingMessageColor = new Color(0, 1, 0, 1); c.rampBoostMessageColor = new Color(0, 1, 1, 1);
 			c.barrierPopMessageColor = new Color(1, 0.92f, 0.016f, 1); c.slopeBoostColor = new Color(0, 0, 1, 1);
@@ -163,7 +163,7 @@ public static class RaceScene
 		Transform boom = fx.transform;
 
 		GameObject caltrop = Go("Caltrop_Object");
-		caltrop.AddComponent<BoxCollider>().Set(c => { c.center = new Vector3(0, 0.2f, 0); c.size = new Vector3(0.8f, 0.4f, 0.8f); c.isTrigger = true; });
+		caltrop.AddComponent<BoxCollider>().With(c => { c.center = new Vector3(0, 0.2f, 0); c.size = new Vector3(0.8f, 0.4f, 0.8f); c.isTrigger = true; });
 		CaltropObject co = caltrop.AddComponent<CaltropObject>();
 		co.landmineEffect = boom;
 		Set(co, "trackMask", (LayerMask)(1 << GroundLayer));
@@ -175,7 +175,7 @@ public static class RaceScene
 		// Vector3.back is the race direction: the bomb (at 40, faster than the riders) and the RC car run ahead of their user.
 		GameObject bomb = Go("Bomb_Object");
 		bomb.AddComponent<Rigidbody>();
-		bomb.AddComponent<SphereCollider>().Set(c => { c.center = new Vector3(0, 0.3f, 0); c.radius = 0.3f; });
+		bomb.AddComponent<SphereCollider>().With(c => { c.center = new Vector3(0, 0.3f, 0); c.radius = 0.3f; });
 		BombObject bo = bomb.AddComponent<BombObject>();
 		bo.bombEffect = boom;
 		bo.enabled = false;
@@ -185,8 +185,8 @@ public static class RaceScene
 
 		GameObject car = Go("RCCar_Object");
 		car.AddComponent<Rigidbody>().isKinematic = true;
-		car.AddComponent<BoxCollider>().Set(c => { c.center = new Vector3(0, 0.3f, 0); c.size = new Vector3(0.8f, 0.6f, 1.2f); c.isTrigger = true; });
-		car.AddComponent<NewRCCar>().Set(n => { n.Speed = 40; n.mask = 1 << GroundLayer; n.noTargetDestroyTime = 2; n.rcEffect = boom; n.enabled = false; });
+		car.AddComponent<BoxCollider>().With(c => { c.center = new Vector3(0, 0.3f, 0); c.size = new Vector3(0.8f, 0.6f, 1.2f); c.isTrigger = true; });
+		car.AddComponent<NewRCCar>().With(n => { n.Speed = 40; n.mask = 1 << GroundLayer; n.noTargetDestroyTime = 2; n.rcEffect = boom; n.enabled = false; });
 		car.AddComponent<PhotonView>();
 		Host.RegisterPrefab("RCCar_Object", car);
 		Host.RegisterPrefab(ItemsLevelPrefab, ItemsLevel(boom));
@@ -216,7 +216,7 @@ public static class RaceScene
 		body.size = new Vector3(0.6f, 1, 1.8f);
 		GameObject riderBody = Go("RiderBody", r.transform);
 		riderBody.tag = "Rider";
-		riderBody.AddComponent<BoxCollider>().Set(c => { c.center = body.center; c.size = body.size; });
+		riderBody.AddComponent<BoxCollider>().With(c => { c.center = body.center; c.size = body.size; });
 		SphereCollider bail = r.AddComponent<SphereCollider>();
 		bail.center = new Vector3(0, 0.5f, 0);
 		bail.enabled = false;
@@ -285,7 +285,7 @@ public static class RaceScene
 		for (int i = 0; i < 5; i++)
 		{
 			GameObject coin = Go("Coin", track, -0.875f, 1.8f, -188 - 2 * i);
-			coin.AddComponent<BoxCollider>().Set(c => { c.size = new Vector3(0.5f, 0.5f, 0.5f); c.isTrigger = true; });
+			coin.AddComponent<BoxCollider>().With(c => { c.size = new Vector3(0.5f, 0.5f, 0.5f); c.isTrigger = true; });
 			coin.AddComponent<CoinObject>();
 		}
 		LapEnd(level, track);
@@ -331,7 +331,7 @@ public static class RaceScene
 		foreach (var (lane, z) in new[] { (0, -8f), (0, -60f), (0, -100f), (1, -110f), (2, -110f), (3, -110f), (0, -150f), (0, -185f) })
 		{
 			GameObject box = Go("ItemBox", track, Lane(lane), 1.8f, z);
-			box.AddComponent<BoxCollider>().Set(c => { c.size = Vector3.one; c.isTrigger = true; });
+			box.AddComponent<BoxCollider>().With(c => { c.size = Vector3.one; c.isTrigger = true; });
 			box.AddComponent<RandomItemBox>();
 		}
 		foreach (var (rock, barrier, z) in new[] { (1, 2, -45f), (3, 2, -95f) })
@@ -351,13 +351,13 @@ public static class RaceScene
 		for (int i = 0; i < 5; i++)
 		{
 			GameObject coin = Go("Coin", track, Lane(0), 1.8f, -160 - 2 * i);
-			coin.AddComponent<BoxCollider>().Set(c => { c.size = new Vector3(0.5f, 0.5f, 0.5f); c.isTrigger = true; });
+			coin.AddComponent<BoxCollider>().With(c => { c.size = new Vector3(0.5f, 0.5f, 0.5f); c.isTrigger = true; });
 			coin.AddComponent<CoinObject>();
 		}
 		LapEnd(level, track);
 		GameObject car = Go("RC Car", level.transform, Lane(1), 0, -25);
 		car.AddComponent<Rigidbody>();
-		car.AddComponent<BoxCollider>().Set(c => { c.center = new Vector3(0, 0.3f, 0); c.size = new Vector3(0.8f, 0.6f, 1.2f); });
+		car.AddComponent<BoxCollider>().With(c => { c.center = new Vector3(0, 0.3f, 0); c.size = new Vector3(0.8f, 0.6f, 1.2f); });
 		RCCarControls rc = car.AddComponent<RCCarControls>();
 		rc.rcEffect = boom;
 		Set(rc, "carSpeed", 10f);
@@ -371,7 +371,7 @@ public static class RaceScene
 	{
 		GameObject g = Go(name, parent, x, 0.4f, z);
 		g.tag = tag;
-		g.AddComponent<BoxCollider>().Set(c => { c.size = new Vector3(width, 0.8f, depth); c.isTrigger = true; });
+		g.AddComponent<BoxCollider>().With(c => { c.size = new Vector3(width, 0.8f, depth); c.isTrigger = true; });
 		return g;
 	}
 
@@ -397,8 +397,5 @@ public static class RaceScene
 		return b;
 	}
 
-	static T Set<T>(this T o, System.Action<T> set) { set(o); return o; }
-
-	static void Set(object o, string field, object value) =>
-		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
+	static T With<T>(this T o, System.Action<T> set) { set(o); return o; }
 }

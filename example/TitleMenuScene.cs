@@ -1,6 +1,6 @@
 // Scene 1 "Title Menu": the NGUI menu panels, store, coins, fame, level select, lobby and settings, plus the store prefabs.
-using System.Reflection;
 using UnityEngine;
+using static Program;
 using UserInterfaces;
 
 public static class TitleMenuScene
@@ -267,6 +267,4 @@ public static class TitleMenuScene
 	}
 
 	// Sets a serialized (often private) field, as the inspector does.
-	static void Set(object o, string field, object value) =>
-		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -7,17 +6,6 @@ using Xunit;
 // as their scenes join them.
 public class CoreRulesTests : SceneTest
 {
-	static void Set(object target, string field, object value) =>
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-
-	static IDManager Guest()
-	{
-		IDManager id = null;
-		Host.Build(() => id = new GameObject("IDManager").AddComponent<IDManager>());
-		id.GuestLogin();
-		return id;
-	}
-
 	[Fact]
 	public void StorePurchaseWithdrawsMarksOwnedAndRefusesRepeatsAndShortfalls()
 	{
@@ -60,7 +48,7 @@ public class CoreRulesTests : SceneTest
 		Host.Build(() =>
 		{
 			fame = new GameObject("FameManager").AddComponent<FameManager>();
-			Set(fame, "fameRespawnDurationInSeconds", 600);
+			Program.Set(fame, "fameRespawnDurationInSeconds", 600);
 		});
 		Assert.Equal(4, fame.PlayerFame);
 		Assert.True(fame.SpendFame(1));

@@ -19,15 +19,8 @@ public class ItemsTests : SceneTest
 	static void Ride(int hat = 499)
 	{
 		Random.seed = 7;
-		IDManager id = null;
-		Host.Build(() =>
-		{
-			id = new GameObject("IDManager").AddComponent<IDManager>();
-			typeof(IDManager).GetField("firstLevelToLoad", F).SetValue(id, "MainDesert");
-		});
 		PlayerPrefs.SetInt("Level To Load", 1);
-		id.GuestLogin();
-		id.UO.CurrentHat = hat;
+		Guest("MainDesert").UO.CurrentHat = hat;
 		CharSetupTracker.Instance.LoadKeys();
 		Host.Frames(4);
 		GameObject.Find("btnStart").SendMessage("OnClick");

@@ -14,17 +14,8 @@ public class RaceTests : SceneTest
 	// A guest with analytics sent to the race for level 0, in its room with the start button up.
 	static void Race()
 	{
-		IDManager id = null;
-		Host.Build(() =>
-		{
-			id = new GameObject("IDManager").AddComponent<IDManager>();
-			id.GetType().GetField("firstLevelToLoad", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(id, "MainDesert");
-			var al = new GameObject("Analytics");
-			al.tag = "Analytics";
-			al.AddComponent<Analytics>().analytics = al.AddComponent<GoogleAnalyticsV3>();
-		});
 		PlayerPrefs.SetInt("Level To Load", 0);
-		id.GuestLogin();
+		Guest("MainDesert", true);
 		Host.Frames(4);
 	}
 

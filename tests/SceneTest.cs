@@ -31,6 +31,24 @@ public abstract class SceneTest : IDisposable
 
 	public void Dispose() => Host.Reset();
 
+	// As scene 0 does: an IDManager (with Analytics, if asked) signs in a guest, who goes on to firstLevel.
+	protected static IDManager Guest(string firstLevel = "", bool analytics = false)
+	{
+		IDManager id = null;
+		Host.Build(() =>
+		{
+			id = new GameObject("IDManager").AddComponent<IDManager>();
+			Program.Set(id, "firstLevelToLoad", firstLevel);
+			if (analytics)
+			{
+				GameObject al = new GameObject("Analytics") { tag = "Analytics" };
+				al.AddComponent<Analytics>().analytics = al.AddComponent<GoogleAnalyticsV3>();
+			}
+		});
+		id.GuestLogin();
+		return id;
+	}
+
 	// What the game printed while run ran.
 	protected static string Logged(Action run)
 	{

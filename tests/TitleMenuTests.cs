@@ -3,7 +3,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
@@ -22,14 +21,7 @@ public class TitleMenuTests : SceneTest, IDisposable
 	{
 		Host.RegisterScene(2, "MainDesert", () => { });
 		Host.RegisterScene(3, "Desert", () => { });
-		Host.Build(() =>
-		{
-			IDManager id = new GameObject("IDManager").AddComponent<IDManager>();
-			typeof(IDManager).GetField("firstLevelToLoad", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(id, "Title Menu");
-			GameObject al = new GameObject("Analytics") { tag = "Analytics" };
-			al.AddComponent<Analytics>().analytics = al.AddComponent<GoogleAnalyticsV3>();
-		});
-		IDManager.Instance.GuestLogin();
+		Guest("Title Menu", true);
 		Host.Frames(2);
 	}
 

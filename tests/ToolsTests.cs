@@ -1,7 +1,6 @@
 // The Photon helpers (job 21) and the dev tools (job 22), built as the objects that hold them.
 using System;
 using System.Linq;
-using System.Reflection;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
@@ -27,14 +26,8 @@ public class ToolsTests : SceneTest
 	[Fact]
 	public void RaceRiders_NetBailBailsTheRider_OwnViewWritesItsPose_ARemoteRiderEasesTowardWhatItReads()
 	{
-		IDManager id = null;
-		Host.Build(() =>
-		{
-			id = new GameObject("IDManager").AddComponent<IDManager>();
-			typeof(IDManager).GetField("firstLevelToLoad", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(id, "MainDesert");
-		});
 		PlayerPrefs.SetInt("Level To Load", 0);
-		id.GuestLogin();
+		Guest("MainDesert");
 		Host.Frames(4);
 		// A remote client's rider, as PUN instantiates it here: owned by that player, not driven by this client.
 		PhotonPlayer ana = PhotonNetwork.AddRemotePlayer("Ana");
@@ -163,7 +156,7 @@ public class ToolsTests : SceneTest
 			client.CharacterManager[3].CharacterStats.maxSpeed = 24;
 			client.CharacterManager[3].CharacterStats.speedAcceleration = 2500;
 			ExtractStatsFromClientObject tool = new GameObject("Stats").AddComponent<ExtractStatsFromClientObject>();
-			typeof(ExtractStatsFromClientObject).GetField("clientTarget", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tool, client);
+			Program.Set(tool, "clientTarget", client);
 		}));
 		string rick = "{\"charName\":\"Rick\",\"stats\":{\"Speed\":3,\"Jump\":20,\"Recovery\":2,\"Flip Speed\":3,\"Landing\":4,\"Boost\":2}}";
 		Assert.Contains("{\"stats\":[" + rick + ",", log);

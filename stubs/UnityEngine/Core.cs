@@ -132,7 +132,7 @@ namespace UnityEngine
 				else foreach (DictionaryEntry e in (IDictionary)v) ((IDictionary)n)[e.Key] = Copy(e.Value, map);
 				return n;
 			}
-			if (t.IsDefined(typeof(SerializableAttribute), false) && !(t.Namespace ?? "").StartsWith("System"))
+			if (GameSerializable(t))
 			{
 				object n = RuntimeHelpers.GetUninitializedObject(t);
 				map[v] = n;
@@ -143,6 +143,9 @@ namespace UnityEngine
 			}
 			return v;
 		}
+
+		// A [Serializable] class of the game's own (not the runtime's), which Unity's serializer keeps.
+		internal static bool GameSerializable(Type t) => t.IsDefined(typeof(SerializableAttribute), false) && !(t.Namespace ?? "").StartsWith("System");
 	}
 
 	public sealed class GameObject : Object
@@ -200,7 +203,7 @@ namespace UnityEngine
 					if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 					else if (ft == typeof(string)) f.SetValue(c, "");
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
-					else if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !(ft.Namespace ?? "").StartsWith("System") && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
+					else if (ft.IsClass && GameSerializable(ft) && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
 				}
 		}
 
