@@ -6,7 +6,7 @@ using Items;
 
 public static class RaceScene
 {
-	const int GroundLayer = 10;
+	const int GroundLayer = 10, ItemLayer = 11;
 	public const float TrackLength = 200f;
 	const string LevelPrefab = "Levels/Desert 1", ItemsLevelPrefab = "Levels/Desert 2", Effect = "Effects/Explosion";
 	public static readonly string[] Riders = { "Rick", "Yami", "El Volcan", "Tough Guy" };
@@ -155,6 +155,9 @@ public static class RaceScene
 	public static void Prefabs()
 	{
 		LayerMask.SetLayer(GroundLayer, "Ground");
+		// The item layer (collectors, item boxes, coins) touches only itself, as the project's collision matrix sets it.
+		LayerMask.SetLayer(ItemLayer, "Items");
+		for (int l = 0; l < 32; l++) if (l != ItemLayer) Physics.IgnoreLayerCollision(ItemLayer, l);
 		foreach (string name in Riders) Host.RegisterPrefab(name, Rider(name));
 		Host.RegisterPrefab(LevelPrefab, Level());
 		GameObject fx = Go("Explosion");
@@ -253,6 +256,7 @@ public static class RaceScene
 		GameObject collector = Go("ItemCollector", r.transform, 0, 1.8f, 0);
 		collector.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0.4f);
 		Set(collector.AddComponent<ItemCollector>(), "tControl", tc);
+		collector.layer = ItemLayer;
 		return r;
 	}
 
@@ -287,6 +291,7 @@ public static class RaceScene
 			GameObject coin = Go("Coin", track, -0.875f, 1.8f, -188 - 2 * i);
 			coin.AddComponent<BoxCollider>().With(c => { c.size = new Vector3(0.5f, 0.5f, 0.5f); c.isTrigger = true; });
 			coin.AddComponent<CoinObject>();
+			coin.layer = ItemLayer;
 		}
 		LapEnd(level, track);
 		return level;
@@ -333,6 +338,7 @@ public static class RaceScene
 			GameObject box = Go("ItemBox", track, Lane(lane), 1.8f, z);
 			box.AddComponent<BoxCollider>().With(c => { c.size = Vector3.one; c.isTrigger = true; });
 			box.AddComponent<RandomItemBox>();
+			box.layer = ItemLayer;
 		}
 		foreach (var (rock, barrier, z) in new[] { (1, 2, -45f), (3, 2, -95f) })
 		{
@@ -353,6 +359,7 @@ public static class RaceScene
 			GameObject coin = Go("Coin", track, Lane(0), 1.8f, -160 - 2 * i);
 			coin.AddComponent<BoxCollider>().With(c => { c.size = new Vector3(0.5f, 0.5f, 0.5f); c.isTrigger = true; });
 			coin.AddComponent<CoinObject>();
+			coin.layer = ItemLayer;
 		}
 		LapEnd(level, track);
 		GameObject car = Go("RC Car", level.transform, Lane(1), 0, -25);

@@ -121,7 +121,7 @@ public class Client : Photon.MonoBehaviour {
             {
                 Debug.Log("No Room Properties(Quickplay): Joining a Random Room");
 
-                if (PlayerPrefs.GetString("RoomName") == "rand")
+                if (PlayerPrefs.GetString("RoomName", "rand") == "rand")
                 {
                     PhotonNetwork.JoinRandomRoom();
                 }

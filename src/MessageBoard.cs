@@ -258,6 +258,8 @@ public class MessageBoard : MonoBehaviour {
         mycoins = BankManager.Instance.Coins;
         showcoins = mycoins;
         BankManager.Instance.DepositCoins(matchCoins);
+        // RewardCoins deposits the podium coins itself; adding them here counts them up too.
+        matchCoins += RewardCoins();
         _finishDisplayed = true;
         ResultsScreen.Instance.coinsLabel.text = showcoins.ToString();
         // Adds one coin every 0.07 s, so 40 coins take about 2.8 s.

@@ -78,12 +78,11 @@ public class RCCarControls : MonoBehaviour {
 
 	IEnumerator driveLogic () {
 
-		// Obstacle flags are never cleared, so once a lane is marked blocked it stays blocked for
-		// the life of the car. Four slots assume lanes 0 to 3.
-		bool[] obstacles = new bool[4];
-
 		while (true)
 		{
+			// Fresh obstacle flags each pass. Four slots assume lanes 0 to 3.
+			bool[] obstacles = new bool[4];
+
 			//If we want to de-couple the control,
 			//as soon as they pass, activate destroy coItem.
 			if (targetBike != null)

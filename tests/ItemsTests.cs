@@ -185,6 +185,28 @@ public class ItemsTests : SceneTest
 		Assert.False(past);
 	}
 
+	[Fact]
+	public void AnRcCarForgetsTheLanesItSawBlockedOnceTheyAreClear()
+	{
+		Ride();
+		RCCarControls car = Car(1, -350);
+		GameObject[] blocks = Enumerable.Range(0, 4).Select(l => Block(l, -346)).ToArray();
+		Host.Wait(0.15f);
+		foreach (GameObject b in blocks) Object.Destroy(b);
+		Host.Wait(0.3f);
+		object lane = Get(car, "lane");
+		Host.Wait(0.5f);
+		Assert.Equal(lane, Get(car, "lane"));
+	}
+
+	[Fact]
+	public void ACollectorInATriggerThatIsNoItemRaisesNothing()
+	{
+		Ride();
+		Ai(1).GetComponentInChildren<ItemCollector>().transform.position = new Vector3(X(0), 0.4f, -140);
+		Assert.DoesNotContain("Exception", Logged(() => Host.Frames(2)));
+	}
+
 	[Theory]
 	[InlineData(500)]
 	[InlineData(504)]

@@ -184,6 +184,18 @@ public class RaceTests : SceneTest
 	}
 
 	[Fact]
+	public void TheTurboButtonPushesTheBikeOnPressAndRelease()
+	{
+		TiltControls rider = Ride();
+		GameObject turbo = GameObject.Find("TurboButton");
+		turbo.SendMessage("OnPress", true);
+		Assert.True(rider.frame.accel.z < 0);
+		Host.Frames(1);
+		turbo.SendMessage("OnPress", false);
+		Assert.True(rider.frame.accel.z < 0);
+	}
+
+	[Fact]
 	public void HudShowsPlaceAndTagsPausesTimeAndMusicAndRestartReloads()
 	{
 		TiltControls rider = Ride();
@@ -209,7 +221,6 @@ public class RaceTests : SceneTest
 		Assert.True(music.isPlaying);
 		Assert.NotEqual(time, InGamePanel.Instance.timeLabel.text);
 
-		PlayerPrefs.SetString("RoomName", "rand");
 		Client before = Client.Instance;
 		GameObject.Find("RestartButton").SendMessage("OnClick");
 		Host.Frames(6);
@@ -237,11 +248,11 @@ public class RaceTests : SceneTest
 		Assert.Equal("1st", ResultsScreen.Instance.placeLabel.text);
 		Assert.StartsWith("Time: 00'0", ResultsScreen.Instance.timeLabel.text);
 		Assert.Equal("100", ResultsScreen.Instance.coinsLabel.text);
-		Assert.Equal(105, BankManager.Instance.Coins);
+		Assert.Equal(145, BankManager.Instance.Coins);
 		Assert.IsType<EndRace>(Get(CameraManager.Instance, "currentBehavior"));
-		Host.Wait(0.6f);
-		Assert.Equal("105", ResultsScreen.Instance.coinsLabel.text);
-		Assert.Equal(105, PlayerPrefs.GetInt("CoinSave"));
+		Host.Wait(3.2f);
+		Assert.Equal("145", ResultsScreen.Instance.coinsLabel.text);
+		Assert.Equal(145, PlayerPrefs.GetInt("CoinSave"));
 		Assert.Null(GameObject.Find("LeaderboardTitle"));
 		Assert.Equal(288f, MessageBoard.Instance.finishBoxes[0].transform.localPosition.x);
 		Assert.Null(GameObject.Find("InGamePanel"));
@@ -257,7 +268,6 @@ public class RaceTests : SceneTest
 		Assert.True(ai.frame.isKinematic);
 		Assert.Equal(LaneController.Instance.GetOffsetFromtLane(1), ai.transform.position.x, 3);
 
-		PlayerPrefs.SetString("RoomName", "rand");
 		ResultsScreen.Instance.OnNextRaceHit();
 		Host.Frames(6);
 		Assert.NotNull(GameObject.Find("btnStart"));

@@ -110,6 +110,15 @@ namespace UnityEngine
 		public const int IgnoreRaycastLayer = 1 << 2, DefaultRaycastLayers = ~IgnoreRaycastLayer, AllLayers = -1;
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>(), triggers = new HashSet<(Collider, Collider)>();
+		// The project's layer collision matrix: pairs of layers that never touch.
+		static HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			if (ignore) ignored.Add((layer1, layer2)); else { ignored.Remove((layer1, layer2)); ignored.Remove((layer2, layer1)); }
+		}
+
+		static bool Ignored(Collider a, Collider b) => ignored.Contains((a.gameObject.layer, b.gameObject.layer)) || ignored.Contains((b.gameObject.layer, a.gameObject.layer));
 
 		static List<Collider> Live()
 		{
@@ -158,7 +167,7 @@ namespace UnityEngine
 					if (c.isTrigger || body[c] != rb) continue;
 					foreach (Collider o in all)
 					{
-						if (o.isTrigger || body[o] == rb) continue;
+						if (o.isTrigger || body[o] == rb || Ignored(c, o)) continue;
 						Bounds cb = c.bounds, ob = o.bounds;
 						if (!Touch(cb, ob, 1e-3f)) continue;
 						if (!Has(touching, c, o)) touching.Add((c, o));
@@ -201,7 +210,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Collider a = all[i], b = all[j];
-					if (!a.isTrigger && !b.isTrigger || body[a] == null && body[b] == null || body[a] == body[b] && body[a] != null || a.gameObject == b.gameObject) continue;
+					if (!a.isTrigger && !b.isTrigger || body[a] == null && body[b] == null || body[a] == body[b] && body[a] != null || a.gameObject == b.gameObject || Ignored(a, b)) continue;
 					if (!Touch(a.bounds, b.bounds, 0)) continue;
 					inside.Add((a, b));
 					string m = Has(triggers, a, b) ? "OnTriggerStay" : "OnTriggerEnter";
