@@ -216,6 +216,16 @@ public class TitleMenuTests : SceneTest, IDisposable
 	}
 
 	[Fact]
+	public void ReloadedTitlesDuplicateFameManagerDestroyedInAwakeNeverRuns()
+	{
+		Title();
+		Application.LoadLevel("Title Menu");
+		Host.Frames(2);
+		Assert.Contains("Deleting Duplicate Fame Manager!", log.ToString());
+		Assert.DoesNotContain("Old Fame", log.ToString());
+	}
+
+	[Fact]
 	public void JoinWithNoRoomsAutoJoinsForAFame_QuitLeavesPhoton()
 	{
 		Title();

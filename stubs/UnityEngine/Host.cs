@@ -195,6 +195,9 @@ namespace UnityEngine
 			c.awoken = true;
 			Call(c, "Awake");
 			if (c is Behaviour b && b.enabledF && !c.destroyed && c.go.activeInHierarchy && !b.onEnabled) { b.onEnabled = true; Call(c, "OnEnable"); }
+			// As in Unity, what a component destroys of itself in its Awake goes at once: no Start, Update or OnGUI.
+			foreach (var d in doomed.ToArray())
+				if (d.at <= Time.now + 1e-6 && (d.obj == c || d.obj == c.go)) { doomed.Remove(d); Kill(d.obj); }
 		}
 
 		// g's activeInHierarchy changed: wake/enable or disable it and its active children.
