@@ -1,4 +1,4 @@
-// Scene 4 "Kongregate": the Kongregate/Cloudbase boot (GameInitializer, CBManager, KongregateAPI with KongoDebug, IDManager).
+// Scene 4 "Kongregate": the Kongregate/Cloudbase boot (GameInitializer, CBManager, KongregateAPI with KongoDebug); it hands on to the sign-in, scene 0.
 using UnityEngine;
 using static Program;
 
@@ -20,10 +20,9 @@ public static class KongregateScene
 		KongregateAPI api = new GameObject("KongregateAPI").AddComponent<KongregateAPI>();
 		api.debugGUI = debug;
 		CBManager cb = new GameObject("CBManager").AddComponent<CBManager>();
-		Set(new GameObject("IDManager").AddComponent<IDManager>(), "firstLevelToLoad", "Title Menu");
 
 		GameInitializer init = new GameObject("GameInitializer").AddComponent<GameInitializer>();
-		Set(init, "firstLevelToLoad", "Title Menu");
+		Set(init, "firstLevelToLoad", "Login");
 		Set(init, "cbManager", cb);
 		Set(init, "kAPI", api);
 		Set(init, "registerButton", new GameObject("RegisterButton"));

@@ -42,6 +42,9 @@ public static class LoginScene
 		Set(names, "startbtn", start);
 		Set(names, "welcomelbl", Label("WelcomeLabel", names.gameObject, ""));
 		Set(names, "profanityFilter", new[] { "fuck", "shit", "bitch", "cunt", "damn" });
+		// The inspector's Demo, ticked with its name when DEMO_NAME is set.
+		names.DemoName = System.Environment.GetEnvironmentVariable("DEMO_NAME") ?? "";
+		names.Demo = names.DemoName != "";
 		window.SetActive(false);
 
 		GameObject analytics = Make("Analytics");

@@ -1,7 +1,8 @@
-// Stand-in for the Cloudbase.io client (a cloud database server): plain, in-process, documents kept in memory.
+// Stand-in for the Cloudbase.io client (a cloud database server): plain, in-process, documents kept in a JSON file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -41,10 +42,18 @@ namespace Cloudbase
 
 	public class CBHelper
 	{
-		static readonly Dictionary<string, List<JObject>> collections = new Dictionary<string, List<JObject>>();
+		// Kept in the file named by CLOUDBASE_FILE (default Cloudbase.json beside the PlayerPrefs file): read at first use,
+		// written on each change.
+		static Dictionary<string, List<JObject>> data;
 		string password;
 
-		internal static void Reset() { collections.Clear(); }
+		static string FilePath => Environment.GetEnvironmentVariable("CLOUDBASE_FILE") ?? Path.Combine(Path.GetDirectoryName(PlayerPrefs.FilePath), "Cloudbase.json");
+		static Dictionary<string, List<JObject>> collections => data ??= File.Exists(FilePath)
+			? JsonConvert.DeserializeObject<Dictionary<string, List<JObject>>>(File.ReadAllText(FilePath)) : new Dictionary<string, List<JObject>>();
+		static void Write() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(collections, Formatting.Indented));
+
+		// Forgets the documents in memory (they are read again from the file).
+		internal static void Reset() { data = null; }
 
 		public CBHelper(string appCode, string appUniqueCode)
 		{
@@ -85,6 +94,7 @@ namespace Cloudbase
 		public void InsertDocument(string collection, object document, Func<CBResponseInfo, bool> callback)
 		{
 			Collection(collection).Add(JObject.FromObject(document));
+			Write();
 			Answer(callback, "insert " + collection, "1 document inserted");
 		}
 
@@ -94,6 +104,7 @@ namespace Cloudbase
 			int n = 0;
 			for (int i = 0; i < docs.Count; i++)
 				if (condition.Matches(docs[i])) { docs[i] = JObject.FromObject(document); n++; }
+			Write();
 			Answer(callback, "update " + collection, n + " document(s) updated");
 		}
 	}

@@ -1,6 +1,7 @@
 // Stand-in for the id.net SDK (sign-in, cloud save, leaderboards, achievements): plain, in-process, one local user.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -31,17 +32,26 @@ namespace Idnet
 	{
 		public static Idnet I = new Idnet();
 		const string SessionKey = "idnet_session";
-		static readonly Dictionary<string, string> saves = new Dictionary<string, string>();
-		static readonly Dictionary<string, Leaderboard> boards = new Dictionary<string, Leaderboard>();
-		static readonly Dictionary<string, List<string>> achievements = new Dictionary<string, List<string>>();
 		public string GameName;
 
+		// The service's data, kept in the file named by IDNET_FILE (default Idnet.json beside the PlayerPrefs file): read at
+		// first use, written on each change.
+		class Cloud
+		{
+			public Dictionary<string, string> saves = new Dictionary<string, string>();
+			public Dictionary<string, Leaderboard> boards = new Dictionary<string, Leaderboard>();
+			public Dictionary<string, List<string>> achievements = new Dictionary<string, List<string>>();
+		}
+		static Cloud data;
+		static string FilePath => Environment.GetEnvironmentVariable("IDNET_FILE") ?? Path.Combine(Path.GetDirectoryName(PlayerPrefs.FilePath), "Idnet.json");
+		static Cloud D => data ??= File.Exists(FilePath) ? JsonConvert.DeserializeObject<Cloud>(File.ReadAllText(FilePath)) : new Cloud();
+		static void Write() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(D, Formatting.Indented));
+
+		// Signs out and forgets the data in memory (it is read again from the file).
 		internal static void Reset()
 		{
 			User.Current = null;
-			saves.Clear();
-			boards.Clear();
-			achievements.Clear();
+			data = null;
 		}
 
 		public void Initialize(string appID, bool debug)
@@ -96,7 +106,8 @@ namespace Idnet
 		public void Post<T>(string key, T value, Action<T, Exception> callback)
 		{
 			if (User.Current == null) { Host.Later(() => callback(value, new InvalidOperationException("Not logged in"))); return; }
-			saves[SaveKey(key)] = JsonConvert.SerializeObject(value);
+			D.saves[SaveKey(key)] = JsonConvert.SerializeObject(value);
+			Write();
 			Host.Later(() => callback(value, null));
 		}
 
@@ -106,7 +117,7 @@ namespace Idnet
 			Exception error = null;
 			if (User.Current == null)
 				error = new InvalidOperationException("Not logged in");
-			else if (!saves.TryGetValue(SaveKey(key), out json))
+			else if (!D.saves.TryGetValue(SaveKey(key), out json))
 				error = new KeyNotFoundException("No data saved for key '" + key + "'");
 			Host.Later(() => callback(new KeyValuePair<string, T>(key, json == null ? default(T) : JsonConvert.DeserializeObject<T>(json)), error));
 		}
@@ -114,10 +125,11 @@ namespace Idnet
 		public void SubmitScore(int score, string board, Action<Leaderboard, Exception> callback)
 		{
 			Leaderboard lb;
-			if (!boards.TryGetValue(board, out lb))
-				boards[board] = lb = new Leaderboard { name = board };
+			if (!D.boards.TryGetValue(board, out lb))
+				D.boards[board] = lb = new Leaderboard { name = board };
 			string who = User.Current != null ? User.Current.Nickname : "guest";
 			lb.scores.Add(new KeyValuePair<string, int>(who, score));
+			Write();
 			Debug.Log("id.net: score " + score + " by " + who + " submitted to '" + board + "'");
 			if (callback != null)
 				Host.Later(() => callback(lb, null));
@@ -126,7 +138,7 @@ namespace Idnet
 		public void ShowLeaderboard(string board, Action<Leaderboard, Exception> callback)
 		{
 			Leaderboard lb;
-			if (!boards.TryGetValue(board, out lb))
+			if (!D.boards.TryGetValue(board, out lb))
 				lb = new Leaderboard { name = board };
 			Debug.Log("id.net: leaderboard '" + board + "'");
 			foreach (KeyValuePair<string, int> s in lb.scores)
@@ -137,10 +149,11 @@ namespace Idnet
 		public void UnlockAchievement(AchievementUnlocker achievement, Action<Exception> callback)
 		{
 			List<string> list;
-			if (!achievements.TryGetValue(User.Current.Nickname, out list))
-				achievements[User.Current.Nickname] = list = new List<string>();
+			if (!D.achievements.TryGetValue(User.Current.Nickname, out list))
+				D.achievements[User.Current.Nickname] = list = new List<string>();
 			if (!list.Contains(achievement.name))
 				list.Add(achievement.name);
+			Write();
 			Debug.Log("id.net: achievement '" + achievement.name + "' (" + achievement.key + ") unlocked for " + User.Current.Nickname);
 			Host.Later(() => callback(null));
 		}
@@ -148,7 +161,7 @@ namespace Idnet
 		public void ListAchievements(Action<Exception> callback)
 		{
 			List<string> list;
-			achievements.TryGetValue(User.Current.Nickname, out list);
+			D.achievements.TryGetValue(User.Current.Nickname, out list);
 			Debug.Log("id.net: achievements of " + User.Current.Nickname + ": " + (list == null ? "none" : string.Join(", ", list)));
 			Host.Later(() => callback(null));
 		}

@@ -19,7 +19,7 @@ public class KongregateTests : SceneTest
 	}
 
 	[Fact]
-	public void SlowServer_ConnectionLabelPastTimeout_ThenNewProfileInsertedAndTitleLoads()
+	public void SlowServer_ConnectionLabelPastTimeout_ThenNewProfileInsertedAndSignInLoads()
 	{
 		Environment.SetEnvironmentVariable("CLOUDBASE_LATENCY", "11");
 		try
@@ -33,22 +33,29 @@ public class KongregateTests : SceneTest
 			Host.Wait(1f);
 		}
 		finally { Environment.SetEnvironmentVariable("CLOUDBASE_LATENCY", null); }
-		Assert.Equal("Title Menu", Application.loadedLevelName);
+		Assert.Equal("Login", Application.loadedLevelName);
 		UserObject uo = Players().Single();
 		Assert.Equal((5, 0, 100, 499, 0), (uo.Fame, uo.Coins, uo.CurrentChar, uo.CurrentHat, uo.PurchasedItems.Length));
 	}
 
 	[Fact]
-	public void FoundProfileIsUsed_SaveToServerWritesTheCurrentState()
+	public void ProfileFoundAfterARestart_SignInThenTitle_SaveToServerWritesTheCurrentState()
 	{
 		new CBHelper("", "").InsertDocument("players", new UserObject { deviceID = SystemInfo.deviceUniqueIdentifier, Coins = 7, Fame = 2, CurrentChar = 101, CurrentHat = 500, PurchasedItems = new[] { 101 } }, null);
-		Host.LoadFirst("Kongregate");
-		Host.Frames(2);
+		CBHelper.Reset(); // a restart: the documents are read again from the file
+		string log = Logged(() =>
+		{
+			Host.LoadFirst("Kongregate");
+			Host.Frames(2);
+			Assert.Equal("Login", Application.loadedLevelName);
+			GameObject.Find("GuestLoginButton").SendMessage("OnClick");
+			Host.Frames(3);
+		});
 		Assert.Equal("Title Menu", Application.loadedLevelName);
+		Assert.DoesNotContain("Exception", log);
 		Assert.Equal((7, 101), (CBManager.Instance.UO.Coins, CBManager.Instance.UO.PurchasedItems[0]));
 
-		// The title's managers read IDManager's profile (a guest's here, as the Login scene's guest button gives).
-		IDManager.Instance.GuestLogin();
+		// The title's managers read IDManager's profile (the guest's).
 		BankManager.Instance.DepositCoins(150);
 		CBManager.Instance.SaveToServer();
 		UserObject saved = Players().Single();

@@ -68,11 +68,11 @@ public class LoginTests : SceneTest
 	}
 
 	[Fact]
-	public void RememberedSessionFetchesStoredProfile()
+	public void RememberedSessionFetchesStoredProfileAfterARestart()
 	{
 		Idnet.Idnet.I.LoginRegister(e => Idnet.Idnet.I.Post("UserObject", new UserObject { Coins = 300, CurrentChar = 101, CurrentHat = 500, PurchasedItems = new int[0], trackTimes = new TrackTime[0] }, null));
 		Host.Frames(1);
-		Idnet.User.Current = null;
+		Idnet.Idnet.Reset(); // a restart: signed out, the saves read again from the file
 		Host.LoadFirst("Login");
 		Host.Frames(4);
 		Assert.Equal("Title Menu", Application.loadedLevelName);
@@ -111,12 +111,11 @@ public class LoginTests : SceneTest
 	}
 
 	[Fact]
-	public void DemoModeStoresDemoName()
+	public void DemoNameSettingStoresTheNameWithoutPrompt()
 	{
-		Host.LoadFirst("Login");
-		PlayerNameWindow window = UnityEngine.Object.FindObjectOfType<PlayerNameWindow>();
-		window.Demo = true;
-		window.DemoName = "Demo Rider";
+		Environment.SetEnvironmentVariable("DEMO_NAME", "Demo Rider");
+		try { Host.LoadFirst("Login"); }
+		finally { Environment.SetEnvironmentVariable("DEMO_NAME", null); }
 		Host.Frames(1);
 		Assert.Equal("Demo Rider", PlayerPrefs.GetString("PlayerNickname"));
 		Assert.Null(GameObject.Find("NameWindow"));

@@ -7,15 +7,17 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test starts from an empty engine with the example's scenes and prefabs registered, fresh
-// PlayerPrefs and services, and the game's singletons cleared.
+// PlayerPrefs and services (their files deleted), and the game's singletons cleared.
 public abstract class SceneTest : IDisposable
 {
-	static readonly string prefsFile = Path.Combine(Path.GetTempPath(), "game-tests-prefs.json");
-
 	protected SceneTest()
 	{
-		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile);
-		File.Delete(prefsFile);
+		foreach (string setting in new[] { "PLAYERPREFS_FILE", "IDNET_FILE", "CLOUDBASE_FILE" })
+		{
+			string file = Path.Combine(Path.GetTempPath(), "game-tests-" + setting + ".json");
+			Environment.SetEnvironmentVariable(setting, file);
+			File.Delete(file);
+		}
 		Host.Reset();
 		foreach (Type t in typeof(IDManager).Assembly.GetTypes())
 			if (t.Namespace == null || t.Namespace == "Items" || t.Namespace == "GamePlayUI")

@@ -13,7 +13,7 @@ namespace UnityEngine
 		static Dictionary<string, object> data;
 		static bool dirty;
 
-		static string FilePath => Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") ?? "PlayerPrefs.json";
+		internal static string FilePath => Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") ?? "PlayerPrefs.json";
 		static Dictionary<string, object> D
 		{
 			get
