@@ -94,6 +94,28 @@ public static class Program
 				UILabel label = go != null ? go.GetComponent<UILabel>() : null;
 				Console.WriteLine(arg + ": " + (label != null ? "\"" + label.text + "\"" : go != null ? "active" : "not active"));
 				break;
+			case "add": // add NAME TYPE [FIELD=VALUE ...]: a script dropped on an object (a new root if none), its inspector filled before its Awake
+				string[] a = line.Split(' ');
+				int k = Array.FindIndex(a, s => s.Contains('='));
+				if (k < 0) k = a.Length;
+				string target = string.Join(" ", a, 1, k - 2);
+				Host.Build(() =>
+				{
+					Component c = (GameObject.Find(target) ?? new GameObject(target)).AddComponent(GameType(a[k - 1]));
+					foreach (string[] kv in a.Skip(k).Select(s => s.Split('=', 2))) Set(c, kv[0], Value(Field(c, kv[0]).FieldType, kv[1]));
+				});
+				break;
+			case "field": // field NAME TYPE FIELD: that component's field, as the inspector shows it
+				string[] q = line.Split(' ');
+				Component shown = Find(string.Join(" ", q, 1, q.Length - 3))?.GetComponent(GameType(q[q.Length - 2]));
+				if (shown == null) break;
+				object v = Field(shown, q[q.Length - 1]).GetValue(shown);
+				Console.WriteLine(line.Substring(6) + ": " + (v is Array list ? string.Join(", ", list.Cast<object>()) : v));
+				break;
+			case "point": InputToEvent.Point(Find(arg)); break; // the mouse is over that object
+			case "mouse": Input.mousePosition = new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0); break;
+			case "mousedown": Input.PressMouseButton(int.Parse(arg)); break;
+			case "mouseup": Input.ReleaseMouseButton(int.Parse(arg)); break;
 			default: Console.WriteLine("unknown action: " + line); break;
 		}
 	}
@@ -109,8 +131,29 @@ public static class Program
 	}
 
 	// For the scene builders: an inspector field, private ones too, as the editor sets it.
-	public static void Set(object o, string field, object value) =>
-		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
+	public static void Set(object o, string field, object value) => Field(o, field).SetValue(o, value);
+
+	static FieldInfo Field(object o, string field) => o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+
+	// A class of the game (or of the engine), by name, as the editor's Add Component lists them.
+	static Type GameType(string name) => typeof(Host).Assembly.GetType(name) ?? typeof(Host).Assembly.GetType("UnityEngine." + name);
+
+	// An inspector value: a number, true/false, text, an active object's name (the object, or its component of the field's
+	// type), names joined by commas for an array; a GUISkin is a placeholder skin with one custom style.
+	static object Value(Type type, string text)
+	{
+		if (type.IsArray)
+		{
+			string[] names = text.Split(',');
+			Array array = Array.CreateInstance(type.GetElementType(), names.Length);
+			for (int i = 0; i < names.Length; i++) array.SetValue(Value(type.GetElementType(), names[i]), i);
+			return array;
+		}
+		if (type == typeof(GUISkin)) return new GUISkin { name = text, customStyles = new[] { new GUIStyle() } };
+		if (type == typeof(GameObject)) return Find(text);
+		if (typeof(Component).IsAssignableFrom(type)) return Find(text)?.GetComponent(type);
+		return Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+	}
 
 	// For the scene builders: a new object, under parent when one is given.
 	public static GameObject Make(string name, GameObject parent = null)

@@ -133,14 +133,14 @@ public class ToolsTests : SceneTest
 		InRoom();
 		GameObject pointed = new GameObject("Pointed");
 		pointed.AddComponent<PhotonView>().viewID = PhotonNetwork.player.ID * 1000 + 7;
-		InputToEvent.goPointedAt = pointed;
+		InputToEvent.Point(pointed);
 		Host.Frames(1);
 		Assert.False(status.enabled);
 		Assert.Contains("ViewID 1007 InstID 0 Lvl 0 mine", GUI.shown);
 		Application.LoadLevel("Kongregate");
 		Host.Frames(1);
 		Assert.NotNull(GameObject.Find("PunSupportLogger"));
-		InputToEvent.goPointedAt = null;
+		InputToEvent.Point(null);
 	}
 
 	[Fact]

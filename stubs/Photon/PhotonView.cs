@@ -159,10 +159,16 @@ public class PunTeams : MonoBehaviour
 	public const string PlayerPropertyKey = "team";
 }
 
-// The real one raycasts from the camera; here the host sets what the mouse points at.
+// The real one raycasts from the camera under the mouse each frame; here the host says what is under the mouse (Point) and
+// each Update reports it in goPointedAt.
 public class InputToEvent : MonoBehaviour
 {
+	static GameObject underMouse;
 	public static GameObject goPointedAt;
+
+	public static void Point(GameObject go) { underMouse = go; }
+
+	void Update() { goPointedAt = underMouse; }
 }
 
 // Logs connection events and, every 10 s, simple traffic counts.

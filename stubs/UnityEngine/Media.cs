@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's rendering, camera, audio, animation, particle and text components (they hold their values; nothing is drawn or heard).
+// Stand-in for UnityEngine's rendering, camera, audio, animation, particle and text components (they hold their values; nothing is drawn or heard; audio and animation print what plays).
 using System;
 using System.Collections.Generic;
 
@@ -81,7 +81,12 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool mute, loop;
 		public float pitch = 1f;
-		public void Play() => started = clip != null ? Time.time : -1;
+		// Prints what plays, as the MasterAudio stand-in does.
+		public void Play()
+		{
+			started = clip != null ? Time.time : -1;
+			if (clip != null) Debug.Log("AudioSource: '" + name + "' plays '" + clip.name + "'");
+		}
 		public void Pause() => started = -1;
 		public bool isPlaying => started >= 0 && clip != null && (loop || Time.time - started < clip.length);
 	}
@@ -92,7 +97,13 @@ namespace UnityEngine
 	{
 		string playing;
 		public WrapMode wrapMode;
-		public bool Play(string animation) { playing = animation; return true; }
+		// Prints a clip as it starts playing, as the MasterAudio stand-in does.
+		public bool Play(string animation)
+		{
+			if (playing != animation) Debug.Log("Animation: '" + name + "' plays " + (animation == "" ? "its default clip" : "'" + animation + "'"));
+			playing = animation;
+			return true;
+		}
 		public bool Play() => Play("");
 		public bool isPlaying => playing != null;
 		public bool IsPlaying(string name) => playing == name;
