@@ -48,6 +48,7 @@ public static class DesertScene
 		GameObject main = Make("MainMenu"), settings = Make("SettingsMenu");
 		Make("Settings", Make("Buttons", main)).AddComponent<UIButton>();
 		Make("Exit", settings).AddComponent<UIPlayAnimation>();
+		settings.SetActive(false);
 		MainMenuController menus = Make("MainMenuController").AddComponent<MainMenuController>();
 		Set(menus, "_mainMenu", main);
 		Set(menus, "_settingsMenu", settings);

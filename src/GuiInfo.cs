@@ -58,7 +58,7 @@ public class GuiInfo : MonoBehaviour {
 	
     public static void SelectLevel(int n)
     {
-
+        selectedLevel = n;
     }
 
     public static void setMusic()

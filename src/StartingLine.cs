@@ -63,12 +63,12 @@ public class StartingLine : MonoBehaviour
 			yellowLight.GetComponent<Renderer>().material = emmisive;
 		}
 		
-		// Runs once, since disabling this component stops further Updates; onStart needs a
-		// subscriber, or invoking it throws.
+		// Runs once, since disabling this component stops further Updates; onStart is raised only
+		// when something subscribed, the InputManager enabled only when there is a main player.
 		if(startTimer <= 0)
 		{
-			onStart();
-			TiltControls.MainPlayer.GetComponent<InputManager>().enabled = true;
+			if(onStart != null) onStart();
+			if(TiltControls.MainPlayer != null) TiltControls.MainPlayer.GetComponent<InputManager>().enabled = true;
 	        yellowLight.GetComponent<Renderer>().material = diffuse;
 	        greenLight.GetComponent<Renderer>().material = emmisive;
 			startCountDownUI.enabled = false;

@@ -37,6 +37,7 @@ public class DesertTests : SceneTest
 		Assert.Contains("lvl11", GUI.shown);
 		Assert.DoesNotContain("lvl1", GUI.shown);
 		Click("lvl11");
+		Assert.Equal(11, Static<int>(typeof(GuiInfo), "selectedLevel"));
 		Assert.Equal(GuiInfo.EGuiPage.InGame, GuiInfo.getPage());
 		Assert.Equal(4, Racers());
 		Host.Wait(1f);
@@ -107,8 +108,31 @@ public class DesertTests : SceneTest
 		Host.Frames(1);
 		Assert.True(desert == null);
 		Assert.Equal("Desert", Application.loadedLevelName);
-		Assert.Equal("toggleMainMenu", GameObject.Find("Settings").GetComponent<UIButton>().onClick.Single().methodName);
-		Assert.Equal("toggleMainMenu", GameObject.Find("Exit").GetComponent<UIPlayAnimation>().onFinished.Single().methodName);
+	}
+
+	// The scene has no onStart subscriber and no main player: the countdown still ends on the green light.
+	[Fact]
+	public void CountdownEndsOnTheGreenLightWithNoSubscriberOrMainPlayer()
+	{
+		Click("Single Player");
+		Click("lvl1");
+		Assert.DoesNotContain("Exception", Logged(() => Host.Wait(4f)));
+		Assert.Equal("emmisive", GameObject.Find("GREEN").GetComponent<Renderer>().material.name);
+		Assert.False(GameObject.Find("Start Count Down").GetComponent<UILabel>().enabled);
+	}
+
+	[Fact]
+	public void SettingsShowsTheSettingsPanelAndExitsAnimationEndBringsTheMainMenuBack()
+	{
+		GameObject main = GameObject.Find("MainMenu");
+		GameObject.Find("Settings").SendMessage("OnClick");
+		GameObject settings = GameObject.Find("SettingsMenu");
+		Assert.False(main.activeSelf);
+		Assert.True(settings != null);
+		GameObject.Find("Exit").SendMessage("OnClick");
+		Host.Frames(1);
+		Assert.True(main.activeSelf);
+		Assert.False(settings.activeSelf);
 	}
 
 	[Fact]

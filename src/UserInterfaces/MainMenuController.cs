@@ -37,6 +37,8 @@ namespace UserInterfaces
 
         public void toggleMainMenu()
         {
+            NGUITools.SetActive(_settingsMenu, _mainMenu.activeSelf);
+            NGUITools.SetActive(_mainMenu, !_mainMenu.activeSelf);
         }
     }
 }
