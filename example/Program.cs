@@ -69,7 +69,11 @@ public static class Program
 				break;
 			case "pref": PlayerPrefs.SetInt(w[1], int.Parse(w[2])); break; // a saved number, as an earlier run left it
 			case "seed": UnityEngine.Random.seed = int.Parse(arg); break; // fixes the random sequence, as a replayed run
-			case "join": PhotonNetwork.AddRemotePlayer(arg); break; // a remote player joins the room
+			case "join": Console.WriteLine(PhotonNetwork.room == null ? "no room to join" : arg + " joined as player " + PhotonNetwork.AddRemotePlayer(arg).ID); break; // a remote player joins the room
+			case "rpc": // rpc PLAYERID NAME METHOD [NUMBER ...]: that remote player's RPC with numbers reaches the object's view
+				string[] r = line.Split(' ');
+				PhotonNetwork.RemoteRPC(Find(r[2])?.GetComponent<PhotonView>(), r[3], PhotonNetwork.playerList.FirstOrDefault(p => p.ID == int.Parse(r[1])), r.Skip(4).Select(n => n.Contains('.') ? (object)float.Parse(n) : int.Parse(n)).ToArray());
+				break;
 			case "room": PhotonNetwork.AddRemoteRoom(w[1], 1, 4, new ExitGames.Client.Photon.Hashtable { { "hostName", w[1] }, { "level", int.Parse(w[2]) } }); break;
 			case "send": // the web page's SendMessage: send NAME METHOD [ARG]
 				string[] m = (w.Length > 2 ? w[2] : "").Split(' ', 2);
@@ -105,11 +109,11 @@ public static class Program
 					foreach (string[] kv in a.Skip(k).Select(s => s.Split('=', 2))) Set(c, kv[0], Value(Field(c, kv[0]).FieldType, kv[1]));
 				});
 				break;
-			case "field": // field NAME TYPE FIELD: that component's field, as the inspector shows it
+			case "field": // field NAME TYPE FIELD: that component's field (or property), as the inspector shows it
 				string[] q = line.Split(' ');
 				Component shown = Find(string.Join(" ", q, 1, q.Length - 3))?.GetComponent(GameType(q[q.Length - 2]));
 				if (shown == null) break;
-				object v = Field(shown, q[q.Length - 1]).GetValue(shown);
+				object v = Field(shown, q[q.Length - 1])?.GetValue(shown) ?? shown.GetType().GetProperty(q[q.Length - 1])?.GetValue(shown);
 				Console.WriteLine(line.Substring(6) + ": " + (v is Array list ? string.Join(", ", list.Cast<object>()) : v));
 				break;
 			case "point": InputToEvent.Point(Find(arg)); break; // the mouse is over that object
