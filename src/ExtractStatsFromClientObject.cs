@@ -139,7 +139,7 @@ public class ExtractStatsFromClientObject : MonoBehaviour
     private float CalculateJump(Client.CharacterObject charObj)
     {
         //Range values are backwards on this.  Lowest Gravity is "The Highest Jump"
-        float yOffset = CalculateRangeVal(INAIRGRAV_MIN, INAIRGRAV_MAX, charObj.CharacterStats.inAirGravity);
+        float yOffset = CalculateRangeVal(INAIRGRAV_MAX, INAIRGRAV_MIN, charObj.CharacterStats.inAirGravity);
         float bunnyJump = CalculateRangeVal(BUNNY_HOP_MIN, BUNNY_HOP_MAX, charObj.CharacterStats.bunnyHopUpVelocity);
 
         return AverageValues(new float[] { yOffset, bunnyJump });
@@ -154,8 +154,7 @@ public class ExtractStatsFromClientObject : MonoBehaviour
     private float CalculateRecovery(Client.CharacterObject charObj)
     {
         float tapTime = CalculateRangeVal(BAIL_TAP_TIME_MIN, BAIL_TAP_TIME_MAX, charObj.CharacterStats.tapTimeAdded);
-        // Both parts read tapTimeAdded, so the 0-5 and 0-0.5 ranges are applied to the same value.
-        float bailSpeed = CalculateRangeVal(BAILGETUP_MIN, BAILGETUP_MAX, charObj.CharacterStats.tapTimeAdded);
+        float bailSpeed = CalculateRangeVal(BAILGETUP_MIN, BAILGETUP_MAX, charObj.CharacterStats.minBailSpeed);
 
         return AverageValues(new float[] { tapTime, bailSpeed });
     }

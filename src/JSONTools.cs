@@ -57,7 +57,7 @@ public static class JSONTools {
 
         LevelData levelData3 = new LevelData();
         levelData3.displayName = "Track 03";
-        levelData3.levelIndex = 1;
+        levelData3.levelIndex = 2;
         levelData3.packedSpritePreview = "VegasLevel03";
 
         LevelData levelData4 = new LevelData();

@@ -64,6 +64,7 @@ public class PhotonMultiplayer : MonoBehaviour
     {
         if (Instance != null)
         {
+            Destroy(Instance.gameObject);
             Instance = null;
             Debug.Log("Destroy Photon Multiplayer");
         }

@@ -28,10 +28,10 @@ internal static class TeamExtensions
 		}
 
 		// Writes only on a change, so setting the same team again sends nothing.
-		PunTeams.Team current = TeamExtensions.GetTeam(PhotonNetwork.player);
+		PunTeams.Team current = TeamExtensions.GetTeam(player);
 		if (current != team)
 		{
-			PhotonPlayer player2 = PhotonNetwork.player;
+			PhotonPlayer player2 = player;
 			Hashtable props = new Hashtable() { { PunTeams.PlayerPropertyKey, (byte)team } };
 			player2.SetCustomProperties(props);
 		}

@@ -157,6 +157,7 @@ public class DesertTests : SceneTest
 		Assert.Equal(ConnectionState.Disconnected, PhotonNetwork.connectionState);
 		Assert.Equal(GuiInfo.EGuiPage.StartingPage, GuiInfo.getPage());
 		Assert.Null(PhotonMultiplayer.Instance);
+		Assert.Empty(Object.FindObjectsOfType<PhotonMultiplayer>());
 	}
 
 	[Fact]

@@ -106,6 +106,9 @@ public class ToolsTests : SceneTest
 		string log = Logged(() => me.SetTeam(PunTeams.Team.red));
 		Assert.Contains("JoinTeam was called in state: PeerCreated", log);
 		Assert.Equal(PunTeams.Team.red, me.GetTeam());
+		PhotonPlayer other = new PhotonPlayer(false, 2, "Ana");
+		other.SetTeam(PunTeams.Team.blue);
+		Assert.Equal((PunTeams.Team.blue, PunTeams.Team.red), (other.GetTeam(), me.GetTeam()));
 		me.customProperties[PunPlayerScores.PlayerScoreProp] = 2.5f;
 		Assert.Throws<InvalidCastException>(() => me.GetScore());
 	}
@@ -155,12 +158,16 @@ public class ToolsTests : SceneTest
 				.Select(n => new Client.CharacterObject { name = n, CharacterStats = new BikeStats() }).ToList();
 			client.CharacterManager[3].CharacterStats.maxSpeed = 24;
 			client.CharacterManager[3].CharacterStats.speedAcceleration = 2500;
+			client.CharacterManager[3].CharacterStats.inAirGravity = 300000;
+			client.CharacterManager[3].CharacterStats.tapTimeAdded = 0;
+			client.CharacterManager[3].CharacterStats.minBailSpeed = 0.25f;
 			ExtractStatsFromClientObject tool = new GameObject("Stats").AddComponent<ExtractStatsFromClientObject>();
 			Program.Set(tool, "clientTarget", client);
 		}));
-		string rick = "{\"charName\":\"Rick\",\"stats\":{\"Speed\":3,\"Jump\":20,\"Recovery\":2,\"Flip Speed\":3,\"Landing\":4,\"Boost\":2}}";
+		string rick = "{\"charName\":\"Rick\",\"stats\":{\"Speed\":3,\"Jump\":25,\"Recovery\":11,\"Flip Speed\":3,\"Landing\":4,\"Boost\":2}}";
 		Assert.Contains("{\"stats\":[" + rick + ",", log);
-		Assert.Contains("{\"charName\":\"Tough Guy\",\"stats\":{\"Speed\":10,", log);
+		// The lowest in-air gravity jumps highest; recovery reads the tap time and the bail speed.
+		Assert.Contains("{\"charName\":\"Tough Guy\",\"stats\":{\"Speed\":10,\"Jump\":10,\"Recovery\":3,", log);
 	}
 
 	[Fact]
