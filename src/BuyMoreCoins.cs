@@ -27,6 +27,7 @@ public class BuyMoreCoins : MonoBehaviour
 		{
 			Destroy(gameObject);
 			Debug.LogWarning("Duplicate Buy More Coins created.  This is a Singleton class.");
+			return;
 		}
 
 		instance = this;

@@ -19,6 +19,7 @@ public class BuyMoreFame : MonoBehaviour
 		{
 			Destroy(gameObject);
 			Debug.LogWarning("Duplicate Buy More Coins created.  This is a Singleton class.");
+			return;
 		}
 		
 		instance = this;
@@ -53,7 +54,6 @@ public class BuyMoreFame : MonoBehaviour
             return;
         }
 
-        fameManager.SpendFame(6);
         NGUITools.SetActive(buyMoreFameParent, true);
 		GUIBlocker.Instance.BlockGUI();
 	}

@@ -89,7 +89,7 @@ public class FameManager : MonoBehaviour
     //  Return false if not enough fame.
     public bool SpendFame(int amount)
     {
-        if(playerFame <= 0)
+        if(playerFame < amount)
         {
             Debug.LogWarning("No Fame left, fame spend cancelled");
             return false;

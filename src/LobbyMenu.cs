@@ -43,7 +43,7 @@ public class LobbyMenu : MonoBehaviour {
 				// 120 down.
 				butt.transform.localPosition += Vector3.down * (float)(buttonHeight * i);
 				// The index is stored in the name and parsed back in RoomClick.
-				butt.name = i.ToString ();
+				butt.name = System.Array.IndexOf (roomList, rm).ToString ();
 				lobbyButton lb = butt.GetComponent<lobbyButton> ();
 				if (rm.customProperties ["hostName"] != null) {
 					lb.hostName.text = rm.customProperties ["hostName"].ToString ();
@@ -92,8 +92,6 @@ public class LobbyMenu : MonoBehaviour {
 		}
 		currentlySelected = ui;
 		currentlySelected.color = highlightColor;
-		// The button index counts open rooms only, while roomList also holds closed ones, so the
-		// two can differ when any room is closed.
 		toLoad = int.Parse (button.name);
 		if (toLoad > roomList.Length - 1 || !roomList[toLoad].open) {
 			OnEnable ();

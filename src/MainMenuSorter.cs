@@ -207,10 +207,9 @@ public class MainMenuSorter : MonoBehaviour {
 		PlayerPrefs.Save ();
 
 		if (canLoad) {
-			// With no rooms the join falls through to the single scene load. canLoad stays true,
-			// so later room list updates can trigger it again.
+			// With no rooms the join falls through to the single scene load.
 			if (rooms.Length == 0){
-				
+				canLoad = false;
 				AutoJoinGame();
 				
 			}
@@ -239,6 +238,7 @@ public class MainMenuSorter : MonoBehaviour {
 		if (instance != null) {
 			GameObject.Destroy(this.gameObject);
 			Debug.LogError("Attempting to load second instance of MainMenuSorter, this is a Singleton.  Please resolve this.");
+			return;
 		}
 
 		instance = this;
@@ -274,10 +274,12 @@ public class MainMenuSorter : MonoBehaviour {
 			break;
 
 		case MainMenuSorter.Panel.WorldSelect:
+			NGUITools.SetActive (mainMenuPanel, false);
 			CharSelectToWorldSelect ();
 			break;
 
 		case MainMenuSorter.Panel.LevelSelect:
+			NGUITools.SetActive (mainMenuPanel, false);
 			WorldSelectToLevelSelect ();
 			break;
 		}

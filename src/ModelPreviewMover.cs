@@ -23,13 +23,12 @@ public class ModelPreviewMover : MonoBehaviour {
     }
 
     /// <summary>
-    /// Any press or release starts rotation, because state is ignored. Rotation stops only when
-    /// Update sees the left button released.
+    /// A press starts rotation; the release, or Update seeing the left button released, stops it.
     /// </summary>
     public void OnDragAreaClicked(GameObject sender, bool state)
     {
         Debug.Log(state);
-        rotating = true;
+        rotating = state;
         deltaMousePos = new Vector3(Input.mousePosition.x, Input.mousePosition.y, Input.mousePosition.z);
     }
 

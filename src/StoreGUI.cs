@@ -151,6 +151,7 @@ public class StoreGUI : MonoBehaviour {
         if(instance != null) {
             Destroy(gameObject);
             Debug.LogError("Attempting to load second instance of StoreGUI, this is a Singleton.  Please resolve this.");
+            return;
         }
         instance = this;
     }

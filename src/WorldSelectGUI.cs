@@ -84,12 +84,13 @@ public class LevelSelectGUI : MonoBehaviour
 	}
 
     /// <summary>
-    /// Race energy is checked first; when none is left, the buy panel opens and nothing loads. The
-    /// chosen index travels to the race scene through PlayerPrefs.
+    /// A world with no scene (Japan, Hawaii) loads nothing. Race energy is checked next; when none is
+    /// left, the buy panel opens and nothing loads. The chosen index travels to the race scene
+    /// through PlayerPrefs.
     /// </summary>
     public void OnGoRaceClicked()
     {
-        if(!CheckFame())
+        if(GetLevelString(worldLoaded) == string.Empty || !CheckFame())
         {
             return;
         }

@@ -52,6 +52,7 @@ public class CoreRulesTests : SceneTest
 		});
 		Assert.Equal(4, fame.PlayerFame);
 		Assert.True(fame.SpendFame(1));
+		Assert.False(fame.SpendFame(4));
 		Assert.Equal(3, fame.PlayerFame);
 		fame.RestoreFame(9);
 		Assert.Equal(FameManager.MAX_FAME, fame.PlayerFame);

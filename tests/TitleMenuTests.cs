@@ -69,6 +69,17 @@ public class TitleMenuTests : SceneTest, IDisposable
 		Assert.False(PlayerPrefs.HasKey(MainMenuSorter.MAIN_MENU_RETURN_KEY));
 	}
 
+	[Theory]
+	[InlineData(MainMenuSorter.Panel.WorldSelect, "World Select Panel")]
+	[InlineData(MainMenuSorter.Panel.LevelSelect, "Level Select Panel")]
+	public void SavedSelectPanelOpensInPlaceOfTheMainMenu(MainMenuSorter.Panel panel, string shown)
+	{
+		PlayerPrefs.SetInt(MainMenuSorter.MAIN_MENU_RETURN_KEY, (int)panel);
+		Title();
+		Host.Frames(1);
+		Assert.True(Active(shown) && !Active("Main Menu Panel"));
+	}
+
 	[Fact]
 	public void StoreListsPreviewsBuysEquipsAndRotates()
 	{
@@ -195,6 +206,18 @@ public class TitleMenuTests : SceneTest, IDisposable
 	}
 
 	[Fact]
+	public void GoRaceInAWorldWithNoSceneSpendsNoFame()
+	{
+		Title();
+		ToJoin();
+		Click("Host Button");
+		Click("Japan Button");
+		Click("Go Race Button");
+		Host.Frames(1);
+		Assert.Equal(5, FameManager.Instance.PlayerFame);
+	}
+
+	[Fact]
 	public void LobbyListsHostedRoomsAndJoinsTheChosenOne()
 	{
 		PhotonNetwork.AddRemoteRoom("Bob", 1, 4, new Hashtable { { "hostName", "Bob" }, { "level", 2 } });
@@ -213,6 +236,19 @@ public class TitleMenuTests : SceneTest, IDisposable
 		Host.Frames(1);
 		Assert.Equal("MainDesert", Application.loadedLevelName);
 		Assert.Equal(5, FameManager.Instance.PlayerFame);
+	}
+
+	[Fact]
+	public void LobbyButtonAfterAClosedRoomPicksItsOwnRoom()
+	{
+		PhotonNetwork.AddRemoteRoom("Cal", 1, 4, new Hashtable { { "hostName", "Cal" }, { "level", 0 } }).open = false;
+		PhotonNetwork.AddRemoteRoom("Bob", 1, 4, new Hashtable { { "hostName", "Bob" }, { "level", 2 } });
+		Title();
+		ToJoin();
+		Click("Join Button");
+		Host.Frames(1);
+		Kids<lobbyButton>("Room List").Single().SendMessage("OnClick");
+		Assert.Equal("Bob", PlayerPrefs.GetString("RoomName"));
 	}
 
 	[Fact]
@@ -244,6 +280,21 @@ public class TitleMenuTests : SceneTest, IDisposable
 		Host.Frames(2);
 		Assert.True(Active("Main Menu Panel"));
 		Assert.False(PhotonNetwork.connected);
+	}
+
+	[Fact]
+	public void JoinWithNoRoomsAndNoFameOpensBuyMoreFameAndLaterListsLeaveTheJoinPanel()
+	{
+		Title();
+		FameManager.Instance.SpendFame(5);
+		ToJoin();
+		Click("Join Button");
+		Host.Frames(1);
+		Assert.True(Active("Buy More Fame Panel"));
+		Click("Close Fame Button");
+		PhotonNetwork.AddRemoteRoom("Bob", 1, 4, new Hashtable { { "hostName", "Bob" }, { "level", 2 } });
+		Host.Frames(2);
+		Assert.True(Active("Join Panel") && !Active("Room Panel") && !Active("Loading"));
 	}
 
 	[Fact]
