@@ -54,6 +54,7 @@ public class BuyMoreFame : MonoBehaviour
             return;
         }
 
+        fameManager.SpendFame(6);
         NGUITools.SetActive(buyMoreFameParent, true);
 		GUIBlocker.Instance.BlockGUI();
 	}

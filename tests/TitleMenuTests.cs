@@ -161,6 +161,9 @@ public class TitleMenuTests : SceneTest, IDisposable
 		Host.Frames(1);
 		Assert.Equal(new[] { true, true, true, true, false }, Kids<UISprite>("Fame GUI").Select(s => s.spriteName == "Fame Star Full"));
 		Assert.Matches("^09 : 5[0-9]$", Text("Fame Timer"));
+		BuyMoreFame.Instance.BringInPanel();
+		Assert.Equal(4, FameManager.Instance.PlayerFame); // the panel's spend of 6 is refused
+		BuyMoreFame.Instance.ClosePanel();
 
 		FameManager.Instance.SpendFame(4);
 		ToJoin();
