@@ -19,14 +19,14 @@ public class GUIBlocker : MonoBehaviour {
 	public GameObject loading;
 
 	/// <summary>
-	/// A duplicate is destroyed, but execution continues and the newer object still becomes the
-	/// instance.
+	/// A duplicate is destroyed and the first blocker stays the instance.
 	/// </summary>
 	void Awake () {
 
 		if (instance != null)
 		{
 			GameObject.Destroy (gameObject);
+			return;
 		}
 		
 		instance = this;

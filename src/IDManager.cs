@@ -45,7 +45,13 @@ public class IDManager : MonoBehaviour {
     void Awake()
     {
         if (instance != null)
+        {
             instanceLoaded = true;
+            // Takes over the signed-in user's loaded profile from the instance it replaces.
+            uo = instance.uo;
+            uoLoaded = instance.uoLoaded;
+            TrackScores = instance.TrackScores;
+        }
 
         DontDestroyOnLoad(this);
         instance = this;
@@ -111,6 +117,8 @@ public class IDManager : MonoBehaviour {
             if (loginRegisterException != null)
             {
                 Debug.Log("Login / Register failed.");
+                if (Application.loadedLevel != 2)
+                GUIBlocker.Instance.UnBlockGUI();
             }
             else
             {
@@ -236,7 +244,9 @@ public class IDManager : MonoBehaviour {
             if (getException != null)
             {
                 Debug.Log("Failed to get UserObject");
-                SaveEmptyUser();
+                // Only a user with no saved record gets an empty one; other failures leave the saved one alone.
+                if (getException is KeyNotFoundException)
+                    SaveEmptyUser();
                 Debug.Log(getException);
             }
             else
@@ -363,9 +373,9 @@ public class IDManager : MonoBehaviour {
             }
             else
             {
-                GUIBlocker.Instance.UnBlockGUI();
                 Debug.Log("User has seen and closed their achievements.");
             }
+            GUIBlocker.Instance.UnBlockGUI();
         });
     }
 

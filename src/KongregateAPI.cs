@@ -63,9 +63,14 @@ public class KongregateAPI : MonoBehaviour
 	/// </summary>
 	void Awake ()
 	{
+		// A duplicate (the first scene loaded again) is destroyed; the first one stays.
+		if( instance != null )
+		{
+			Destroy(this.gameObject);
+			return;
+		}
 		// Persist between scenes
 		DontDestroyOnLoad(this.gameObject);
-		// Each KongregateAPI that wakes replaces this reference.
 		instance = this;
 		RegisterExternalEvents();
 		// Runs during Awake, before any sign-in callback, so the request uses the initial user

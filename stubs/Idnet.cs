@@ -43,6 +43,9 @@ namespace Idnet
 			public Dictionary<string, List<string>> achievements = new Dictionary<string, List<string>>();
 		}
 		static Cloud data;
+		// For tests: the next sign-in, fetch or achievements list fails with this error, as when the service can't be reached.
+		internal static Exception failNext;
+		static Exception Failure() { Exception e = failNext; failNext = null; return e; }
 		static string FilePath => Environment.GetEnvironmentVariable("IDNET_FILE") ?? Path.Combine(Path.GetDirectoryName(PlayerPrefs.FilePath), "Idnet.json");
 		static Cloud D => data ??= File.Exists(FilePath) ? JsonConvert.DeserializeObject<Cloud>(File.ReadAllText(FilePath)) : new Cloud();
 		static void Write() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(D, Formatting.Indented));
@@ -52,6 +55,7 @@ namespace Idnet
 		{
 			User.Current = null;
 			data = null;
+			failNext = null;
 		}
 
 		public void Initialize(string appID, bool debug)
@@ -84,7 +88,8 @@ namespace Idnet
 
 		public void LoginRegister(Action<Exception> callback)
 		{
-			Host.Later(() => { SignIn(LocalName()); callback(null); });
+			Exception error = Failure();
+			Host.Later(() => { if (error == null) SignIn(LocalName()); callback(error); });
 		}
 
 		public void Register(Action<Exception> callback) { LoginRegister(callback); }
@@ -117,6 +122,8 @@ namespace Idnet
 			Exception error = null;
 			if (User.Current == null)
 				error = new InvalidOperationException("Not logged in");
+			else if (failNext != null)
+				error = Failure();
 			else if (!D.saves.TryGetValue(SaveKey(key), out json))
 				error = new KeyNotFoundException("No data saved for key '" + key + "'");
 			Host.Later(() => callback(new KeyValuePair<string, T>(key, json == null ? default(T) : JsonConvert.DeserializeObject<T>(json)), error));
@@ -160,10 +167,12 @@ namespace Idnet
 
 		public void ListAchievements(Action<Exception> callback)
 		{
+			Exception error = Failure();
 			List<string> list;
 			D.achievements.TryGetValue(User.Current.Nickname, out list);
-			Debug.Log("id.net: achievements of " + User.Current.Nickname + ": " + (list == null ? "none" : string.Join(", ", list)));
-			Host.Later(() => callback(null));
+			if (error == null)
+				Debug.Log("id.net: achievements of " + User.Current.Nickname + ": " + (list == null ? "none" : string.Join(", ", list)));
+			Host.Later(() => callback(error));
 		}
 	}
 

@@ -68,6 +68,20 @@ public class LoginTests : SceneTest
 	}
 
 	[Fact]
+	public void FailedFetchKeepsAStoredProfile_PlayThenFetchesIt()
+	{
+		Idnet.Idnet.I.LoginRegister(e => Idnet.Idnet.I.Post("UserObject", new UserObject { Coins = 300, PurchasedItems = new int[0], trackTimes = new TrackTime[0] }, null));
+		Host.Frames(1);
+		Idnet.Idnet.failNext = new TimeoutException();
+		Boot();
+		Host.Frames(3);
+		Assert.Equal(300, Saved().Coins);
+		Click("GuestLoginButton");
+		Host.Frames(2);
+		Assert.Equal(("Title Menu", 300), (Application.loadedLevelName, BankManager.Instance.Coins));
+	}
+
+	[Fact]
 	public void RememberedSessionFetchesStoredProfileAfterARestart()
 	{
 		Idnet.Idnet.I.LoginRegister(e => Idnet.Idnet.I.Post("UserObject", new UserObject { Coins = 300, CurrentChar = 101, CurrentHat = 500, PurchasedItems = new int[0], trackTimes = new TrackTime[0] }, null));
@@ -78,6 +92,17 @@ public class LoginTests : SceneTest
 		Assert.Equal("Title Menu", Application.loadedLevelName);
 		Assert.Equal((300, 101), (BankManager.Instance.Coins, CharSetupTracker.Instance.CurrentCharIndex));
 		Assert.Equal("Player", PlayerPrefs.GetString("PlayerNickname"));
+	}
+
+	[Fact]
+	public void LoginSceneLoadedAgainKeepsTheLoadedProfile()
+	{
+		Boot();
+		Click("LoginButton");
+		Host.Frames(4);
+		Application.LoadLevel("Login");
+		Host.Frames(2);
+		Assert.Contains("achievement 'First Place'", Logged(IDManager.Instance.Won));
 	}
 
 	[Fact]
@@ -161,5 +186,34 @@ public class LoginTests : SceneTest
 			if (Logged(id.Won).Contains("achievement '"))
 				unlocked.Add(i);
 		Assert.Equal(new[] { 1, 5, 50 }, unlocked);
+	}
+
+	[Fact]
+	public void FailedLoginAndAchievementsListFromTheTitleUnblockGui()
+	{
+		Boot();
+		Click("GuestLoginButton");
+		Host.Frames(1);
+		Idnet.Idnet.failNext = new TimeoutException();
+		Click("Achievements Button");
+		Host.Frames(1);
+		Assert.False(Idnet.User.LoggedIn());
+		Assert.False(Blocked);
+		Click("Achievements Button");
+		Host.Frames(5);
+		Idnet.Idnet.failNext = new TimeoutException();
+		Click("Achievements Button");
+		Assert.True(Blocked);
+		Host.Frames(1);
+		Assert.False(Blocked);
+	}
+
+	[Fact]
+	public void SecondBlockerIsDestroyedAndTheFirstStillBlocks()
+	{
+		Boot();
+		Host.Build(() => new GameObject("Blocker Copy").AddComponent<GUIBlocker>());
+		GUIBlocker.Instance.BlockGUI();
+		Assert.True(Blocked);
 	}
 }
