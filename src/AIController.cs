@@ -63,16 +63,18 @@ public class AIController : MonoBehaviour
             Collider[] hitColliders = Physics.OverlapSphere(controls.frame.transform.position, lookAheadDistance);
             foreach (Collider hit in hitColliders)
             {
+                // GetLaneFromOffset returns -1 beyond x of ±3: such a hit is off the lanes and marks
+                // none.
+                int hitLane = LaneController.Instance.GetLaneFromOffset(hit.transform.position.x);
                 if (hit.tag == "Obstacle")
                 {
-                    // GetLaneFromOffset returns -1 beyond x of ±3, which would index outside the
-                    // array.
-                    obstacles[LaneController.Instance.GetLaneFromOffset(hit.transform.position.x)] = true;
+                    if (hitLane >= 0)
+                        obstacles[hitLane] = true;
                 }
                 else if (hit.tag == "Barrier")
                 {
-                    if (Random.Range(0.0f, 1.0f) < barrierAvoidChance)
-                        obstacles[LaneController.Instance.GetLaneFromOffset(hit.transform.position.x)] = true;
+                    if (hitLane >= 0 && Random.Range(0.0f, 1.0f) < barrierAvoidChance)
+                        obstacles[hitLane] = true;
                 }
                 else if (hit.tag == "Ramp")
                 {
@@ -93,9 +95,9 @@ public class AIController : MonoBehaviour
                         {
                             // Riders are avoided only 15% of the time, so the AI usually stays on
                             // a collision course.
-                            if (Random.Range(0.0f, 1.0f) > knockChance)
+                            if (hitLane >= 0 && Random.Range(0.0f, 1.0f) > knockChance)
                             {
-                                riders[LaneController.Instance.GetLaneFromOffset(hit.transform.position.x)] = true;
+                                riders[hitLane] = true;
                             }
                         }
                     }

@@ -34,4 +34,9 @@ public class BikeStats
     public float minBailSpeed = 1.0f;
     public AudioClip[] BailSounds;
     public AudioClip[] VictorySounds;
+
+    public BikeStats Clone()
+    {
+        return (BikeStats)MemberwiseClone();
+    }
 }

@@ -32,11 +32,10 @@ public class BoostCameraBehavior : CameraBehavior {
 		timer = 0;
 		currentState = 0;
 
-		// A nonzero inspector value is replaced by data; a zero one stays zero and is then raised
-		// to the minimum.
-		rampUpTime = (rampUpTime == 0) ? rampUpTime : (float)GetData("rampUpTime");
-		holdTime = (holdTime == 0) ? holdTime : (float)GetData("holdTime");
-		rampDownTime = (rampDownTime == 0) ? rampDownTime : (float)GetData("rampDownTime");
+		// A nonzero inspector value is kept; a zero one is read from data.
+		rampUpTime = (rampUpTime != 0) ? rampUpTime : (float)GetData("rampUpTime");
+		holdTime = (holdTime != 0) ? holdTime : (float)GetData("holdTime");
+		rampDownTime = (rampDownTime != 0) ? rampDownTime : (float)GetData("rampDownTime");
 
 		// The minimum also stops division by zero in the ramp formulas.
 		if(rampUpTime < minimumRampTime)

@@ -56,14 +56,15 @@ public class CameraManager : MonoBehaviour {
 		// Indices are collected first because removing from the list inside the foreach would
 		// throw.
 		List<int> removableCBs = new List<int>();
+		int index = 0;
 		foreach (var cb in layeredBehaviors)
 		{
 			if (cb.CameraUpdate(Camera.main))
 			{
-				// IndexOf returns the first match, so a behavior added twice always maps to its
-				// first slot.
-				removableCBs.Add(layeredBehaviors.IndexOf(cb));
+				// Its own slot, so a behavior added twice is removed from each slot that finished.
+				removableCBs.Add(index);
 			}
+			index++;
 		}
 
 		// Removing the highest indices first keeps the lower ones valid.

@@ -182,7 +182,9 @@ public class Client : Photon.MonoBehaviour {
         else
             customPlayerProps["Nickname"] = "Player" + (UnityEngine.Random.Range(0,999).ToString());
 
-        OnPhotonPlayerConnected(PhotonNetwork.player);
+        // Players already in the room are listed too, so that their leaving finds their entry.
+        foreach (PhotonPlayer player in PhotonNetwork.playerList)
+            OnPhotonPlayerConnected(player);
 
         LevelSelector.Instance.ActivateLevel((int)PhotonNetwork.room.customProperties["level"]);
         Camera.main.GetComponent<LapHandler>().LoadLaps();
@@ -266,7 +268,7 @@ public class Client : Photon.MonoBehaviour {
                 TiltControls rider = spawnedRider.GetComponent<TiltControls>();
                 rider.enabled = true;
                 rider.Lane = Array.IndexOf(NetRacers, null);
-                NetRacers[i] = PhotonNetwork.player;
+                NetRacers[rider.Lane] = PhotonNetwork.player;
                 spawnedRider.GetComponent<AIController>().enabled = true;
             }
         }

@@ -86,8 +86,8 @@ public class LaneController : MonoBehaviour
 	public float GetOffsetFromLaneCenter(float xCoord, int currentLane)
 	{
 		float offsetFromCenter;
-		// Ignores xCoord; for lane 0 the result is 0.875, for lane 2 it is 2.625.
-		offsetFromCenter = Mathf.Abs(-0.875f + 1.75f*(currentLane));
+		// Distance from the lane's centre; e.g. x -2.125 in lane 0 (centred at -2.625) gives 0.5.
+		offsetFromCenter = Mathf.Abs(xCoord - (laneOffset + 1.75f*(currentLane)));
 		return offsetFromCenter;
 	}
 	

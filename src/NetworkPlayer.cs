@@ -64,8 +64,9 @@ public class NetworkPlayer : Photon.MonoBehaviour
 
 		if (GetComponent<AIController>().enabled)
 		{
-			// Scales the stats object taken from the character entry, so with 1.5 a maxSpeed of 20
-			// becomes 30.
+			// Scales a copy of the character entry's stats, so with 1.5 a maxSpeed of 20 becomes 30
+			// for this rider alone.
+			playerTC.CharStats = playerTC.CharStats.Clone();
 			playerTC.CharStats.maxSpeed *= AISpeedMultiplier;
 			playerTC.CharStats.speedAcceleration *= AISpeedMultiplier;
 		}

@@ -104,11 +104,11 @@ public class RCCarControls : MonoBehaviour {
 			foreach (Collider hit in hitColliders)
 			{
 
-				if (hit.tag == "Obstacle" || hit.tag == "Barrier")
+				// The lane lookup gives -1 beyond x of ±3: such a hit is off the lanes and marks none.
+				int hitLane = LaneController.Instance.GetLaneFromOffset (hit.transform.position.x);
+				if ((hit.tag == "Obstacle" || hit.tag == "Barrier") && hitLane >= 0)
 				{
-					// The index comes straight from the lane lookup; anything outside lanes 0 to 3
-					// would throw.
-					obstacles [LaneController.Instance.GetLaneFromOffset (hit.transform.position.x)] = true;
+					obstacles [hitLane] = true;
 				}
 			}
 

@@ -75,7 +75,7 @@ public class CoreRulesTests : SceneTest
 			cam.AddComponent<PreRace>().CameraCuts = new[] { new PreRace.CameraCut { endPosition = new Vector3(0, 0, 100), moveSpeed = 1 } };
 			new GameObject("FollowRider").AddComponent<FollowRider>().riderLocalOffset = new Vector3(0, 2, 5);
 			var boost = new GameObject("Boost").AddComponent<BoostCameraBehavior>();
-			boost.rampUpTime = boost.holdTime = boost.rampDownTime = 1;
+			boost.holdTime = 1;
 			boost.behaviorData = new[]
 			{
 				new CameraBehavior.BehaviorData { key = "rampUpTime", dataType = "float", data = "0.2" },
@@ -102,7 +102,7 @@ public class CoreRulesTests : SceneTest
 		CameraManager.EnableLayeredCameraBehavior("Boost");
 		Host.Wait(2f);
 		float pushed = cam.position.z + 45;
-		Assert.InRange(pushed, 2.0f, 2.3f);
+		Assert.InRange(pushed, 3.5f, 3.8f);
 		Host.Wait(1f);
 		Assert.Equal(pushed, cam.position.z + 45, 3);
 	}

@@ -117,6 +117,23 @@ public class ItemsTests : SceneTest
 	}
 
 	[Fact]
+	public void AnObstacleOffTheLanesLeavesAiRidersAndRcCarsSteering()
+	{
+		Ride();
+		TiltControls ai = Ai(1);
+		Place(Rick, 0, -250);
+		Place(ai, 3, -170);
+		RCCarControls car = Car(3, -350);
+		foreach (float z in new[] { -166f, -346f })
+		{
+			Block(3, z);
+			Block(3, z).transform.position += Vector3.right * 1.5f;
+		}
+		Host.Wait(0.12f);
+		Assert.Equal((2, 2), (ai.Lane, (int)Get(car, "lane")));
+	}
+
+	[Fact]
 	public void CaltropsLayARowPerLapLightningBailsTheOthersAiUseTheirItemsButLightningAtOnce()
 	{
 		Ride();

@@ -59,6 +59,7 @@ public class RaceTests : SceneTest
 			Assert.True(ai.GetComponent<AIController>().enabled);
 			Assert.Equal(33f, ai.CharStats.maxSpeed);
 		}
+		Assert.All(Client.Instance.CharacterManager, c => Assert.Equal(22f, c.CharacterStats.maxSpeed));
 		Assert.Equal(0, TiltControls.MainPlayer.GetComponentInChildren<HatJoint>().transform.childCount);
 		Assert.Equal("Yami", InGamePanel.Instance.playertags[1].text);
 		Host.Wait(1.5f);
@@ -71,6 +72,30 @@ public class RaceTests : SceneTest
 		Assert.All(riders, r => Assert.True(r.Started && !r.frame.isKinematic));
 		Assert.True(TiltControls.MainPlayer.GetComponent<InputManager>().enabled);
 		Assert.IsType<FollowRiderLaneHeight>(Get(CameraManager.Instance, "currentBehavior"));
+	}
+
+	[Fact]
+	public void AiRidersTakeTheLaneOfAPlayerWhoLeft()
+	{
+		Race();
+		PhotonPlayer ann = PhotonNetwork.AddRemotePlayer("Ann"), bob = PhotonNetwork.AddRemotePlayer("Bob");
+		Host.Frames(1);
+		PhotonNetwork.RemoveRemotePlayer(ann);
+		Host.Frames(1);
+		GameObject.Find("btnStart").SendMessage("OnClick");
+		Assert.Equal(new[] { 0, 1, 3 }, Object.FindObjectsOfType<TiltControls>().Select(r => r.Lane).OrderBy(l => l));
+		Assert.Same(bob, Client.Instance.NetRacers[2]);
+	}
+
+	[Fact]
+	public void AJoinerListsThePlayersAlreadyInTheRoomSoOneLeavingIsCleared()
+	{
+		PhotonNetwork.AddRemoteRoom("Cy", 2, 4, new ExitGames.Client.Photon.Hashtable { { "level", 0 } });
+		Guest("MainDesert");
+		Host.Frames(4);
+		PhotonPlayer first = PhotonNetwork.playerList[0], second = PhotonNetwork.playerList[1];
+		Assert.DoesNotContain("Exception", Logged(() => { PhotonNetwork.RemoveRemotePlayer(first); Host.Frames(1); }));
+		Assert.Equal(new[] { null, second, PhotonNetwork.player, null }, Client.Instance.NetRacers);
 	}
 
 	[Fact]
@@ -107,6 +132,7 @@ public class RaceTests : SceneTest
 		Assert.Equal(3, rider.Lane);
 		Assert.Equal(LaneController.Instance.GetOffsetFromtLane(3), rider.transform.position.x, 3);
 		Assert.Equal(new[] { 0, 1, 2, 3, -1 }, new[] { -2.625f, -0.875f, 0.875f, 2.625f, 3.1f }.Select(LaneController.Instance.GetLaneFromOffset));
+		Assert.Equal(0.5f, LaneController.Instance.GetOffsetFromLaneCenter(-2.125f, 0), 3);
 	}
 
 	[Fact]
