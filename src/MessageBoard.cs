@@ -206,6 +206,9 @@ public class MessageBoard : MonoBehaviour {
                     // The number shown is one more than the laps already posted.
                     value = "Lap "+(lapPostings.Count+1);
 					break;
+				case MessageType.Finish:
+						value = "Finish!";
+					break;
 				case MessageType.StartBoost:
 						value = "Start Boost!";
 					break;

@@ -53,7 +53,9 @@ public class StartingLine : MonoBehaviour
 		else if(startTimer < .2f)
 		{
 			startCountDownUI.text = "START!";
-			MasterAudio.PlaySound("start", 1f ,1f, 0, "Pistol Shot_2", false, false);
+			// Played on the frame the timer falls below 0.2 only.
+			if(startTimer + Time.deltaTime >= .2f)
+				MasterAudio.PlaySound("start", 1f ,1f, 0, "Pistol Shot_2", false, false);
 
 		}
 		
@@ -75,7 +77,8 @@ public class StartingLine : MonoBehaviour
 			this.enabled = false;
 		}
 		
-		if(startTimer == 1.5f)
+		// The horn sounds on the frame the timer falls to 1.5 or below.
+		if(startTimer <= 1.5f && startTimer + Time.deltaTime > 1.5f)
 		{
 			MasterAudio.PlaySound("Pistol Shot_1", 1f, 1f,0,"Horn_Race Start 1", false, false);
 		}

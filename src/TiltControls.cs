@@ -411,7 +411,7 @@ public class TiltControls : MonoBehaviour
 
 					// Rolled past 90 degrees while the pitch is within 25 degrees of level means
 					// the bike is on its side on the ground, so it bails.
-					if (zAngle > 90 || zAngle < -90)
+					if (zAngle > 90 && zAngle < 270)
 					{
 						if (xAngle < 25 || xAngle > 335)
 						{
@@ -582,7 +582,7 @@ public class TiltControls : MonoBehaviour
 				}
 				else
 				{
-					endBailRotation = Quaternion.Euler(Vector3.up * 180f);
+					endBailRotation = transform.rotation;
 					// Freezing all motion lets the 0.5 s recovery below set rotation directly
 					// without physics fighting it.
 					frame.constraints = RigidbodyConstraints.FreezeAll;
@@ -593,11 +593,12 @@ public class TiltControls : MonoBehaviour
 			case RETURN:
 				gameObject.GetComponent<SphereCollider>().enabled = false;
 				bailTimer += Time.deltaTime;
-				// Recovery lasts 0.5 s. The bike slerps upright facing y = 180, then physics
-				// constraints are released.
+				// Recovery lasts 0.5 s. The bike slerps from where the bail left it to upright facing
+				// y = 180, then physics constraints are released.
 				if (bailTimer / 0.5f >= 1f)
 				{
 					BailState = NOBAIL;
+					transform.rotation = Quaternion.Euler(new Vector3(0f, 180f, 0f));
 					bailTimer = 0f;
 					bailCollider.enabled = false;
 					if (!frame.isKinematic)

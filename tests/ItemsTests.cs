@@ -86,6 +86,36 @@ public class ItemsTests : SceneTest
 		Assert.Equal("5", InGamePanel.Instance.coins.text);
 	}
 
+	// A tap on the button comes as the mouse with NGUI's press, release and click; a tap elsewhere as the mouse alone.
+	[Fact]
+	public void ATapOnTheButtonUsesTheItemOnceAndATapElsewhereUsesItOnAFrameWithoutAPhysicsStep()
+	{
+		Ride();
+		GameObject button = GameObject.Find("ItemButton");
+		Input.mousePosition = new Vector3(600, 40, 0);
+		string log = Logged(() =>
+		{
+			Rick.assignItem(Item<TrainingWheels>());
+			Input.PressMouseButton(0);
+			button.SendMessage("OnPress", true);
+			Host.Frames(1);
+			Input.ReleaseMouseButton(0);
+			button.SendMessage("OnPress", false);
+			button.SendMessage("OnClick");
+			Host.Frames(1);
+		});
+		Assert.Single(log.Split('\n'), l => l.Contains("button press"));
+
+		Time.fixedDeltaTime = 0.04f; // a physics step every other frame
+		Rick.assignItem(Item<TrainingWheels>());
+		Input.mousePosition = new Vector3(300, 300, 0);
+		Input.PressMouseButton(0);
+		Host.Frames(1);
+		Input.ReleaseMouseButton(0);
+		Host.Frames(1);
+		Assert.Null(Get(Rick, "currentItem"));
+	}
+
 	[Fact]
 	public void AiRidersLeaveABlockedLaneForAFreeOneKnockRidersAndHoldTheirNoseUpOverRamps()
 	{

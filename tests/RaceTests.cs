@@ -65,7 +65,8 @@ public class RaceTests : SceneTest
 		Assert.Equal(("Diffuse", "Emissive"), (Material("RED"), Material("YELLOW")));
 		Assert.False(TiltControls.MainPlayer.Started);
 
-		Host.Wait(1.1f);
+		string log = Logged(() => Host.Wait(1.1f));
+		Assert.Single(log.Split('\n'), l => l.Contains("play 'start'"));
 		Assert.Equal("START!", GameObject.Find("Start Count Down").GetComponent<UILabel>().text);
 		Assert.Equal("Emissive", Material("GREEN"));
 		Assert.All(riders, r => Assert.True(r.Started && !r.frame.isKinematic));
@@ -136,6 +137,9 @@ public class RaceTests : SceneTest
 		Assert.Equal(TiltControls.NOBAIL, rider.BailState);
 		Assert.Equal("Barrier Pop", InGamePanel.Instance.bottomMessageDisplay.text);
 		Assert.Equal(MessageColors.Instance.barrierPopMessageColor, InGamePanel.Instance.bottomMessageDisplay.color);
+		MessageBoard.Instance.postMessage(MessageBoard.MessageType.Finish);
+		Host.Frames(1);
+		Assert.Equal("Finish!", InGamePanel.Instance.bottomMessageDisplay.text);
 	}
 
 	[Fact]

@@ -4,9 +4,10 @@ namespace GameplayUI
 {
     public class ItemButton : MonoBehaviour
     {
-		public string ButtonDownName { get; set; }
+		public string ButtonDownName { get { return _buttonDownName; } set { _buttonDownName = value; } }
         private string _buttonDownName;
 		private float startPos;
+		private bool pressedOnButton;
         [SerializeField]
 		private UILabel itemLabel;
 
@@ -55,10 +56,16 @@ namespace GameplayUI
 			itemLabel.text = ButtonDownName;
 		}
 
+		// NGUI sends the press to this button; that tap uses the item through onClick alone.
+		void OnPress(bool isPressed)
+		{
+			if (isPressed) pressedOnButton = true;
+		}
+
 		/// <summary>
-		/// Reads the mouse anywhere on screen, not only over this button.
+		/// Reads the mouse anywhere on screen, each frame; a tap that began on this button is left to onClick.
 		/// </summary>
-		void FixedUpdate ()
+		void LateUpdate ()
 		{
 			if (Input.GetMouseButtonDown(0))
 			{
@@ -69,10 +76,11 @@ namespace GameplayUI
 				var dy = Mathf.Abs(this.startPos - Input.mousePosition.x);
 				// A release within 10 pixels horizontally of the press counts as a tap. For
 				// example, a press at x=200 and a release at x=208 gives 8 and uses the item.
-				if (dy < 10f)
+				if (dy < 10f && !pressedOnButton)
 				{
 					buttonAction();
 				}
+				pressedOnButton = false;
 			}
 		}
     }
