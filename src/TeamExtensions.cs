@@ -31,9 +31,8 @@ internal static class TeamExtensions
 		PunTeams.Team current = TeamExtensions.GetTeam(player);
 		if (current != team)
 		{
-			PhotonPlayer player2 = player;
 			Hashtable props = new Hashtable() { { PunTeams.PlayerPropertyKey, (byte)team } };
-			player2.SetCustomProperties(props);
+			player.SetCustomProperties(props);
 		}
 	}
 }
