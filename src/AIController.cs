@@ -109,12 +109,12 @@ public class AIController : MonoBehaviour
                 {
 
                     case 0: //left lane
-                        // Code 3 moves one way and code 4 the other, matching the keyboard
+                        // SWITCHLANEUP moves one way and SWITCHLANEDOWN the other, matching the keyboard
                         // mapping; a second input is sent when the next lane is blocked too.
-                        controls.processInput(3, 1.0f);
+                        controls.processInput(TiltControls.SWITCHLANEUP, 1.0f);
                         if (obstacles[1])
                         {
-                            controls.processInput(3, 1.0f);
+                            controls.processInput(TiltControls.SWITCHLANEUP, 1.0f);
                         }
                         break;
                     case 1: //center left
@@ -126,27 +126,27 @@ public class AIController : MonoBehaviour
 						{
 							if (!obstacles[controls.Lane - 1])
 							{
-                            	controls.processInput(4, 1.0f);
+                            	controls.processInput(TiltControls.SWITCHLANEDOWN, 1.0f);
 							}
 							else
 							{
-                            	controls.processInput(3, 1.0f);
+                            	controls.processInput(TiltControls.SWITCHLANEUP, 1.0f);
 							}
                         }
                         else if (!obstacles[controls.Lane + 1])
                         {
-                            controls.processInput(3, 1.0f);
+                            controls.processInput(TiltControls.SWITCHLANEUP, 1.0f);
                         }
                         else
                         {
-                            controls.processInput(4, 1.0f);
+                            controls.processInput(TiltControls.SWITCHLANEDOWN, 1.0f);
                         }
                         break;
                     case 3: //right lane
-                        controls.processInput(4, 1.0f);
+                        controls.processInput(TiltControls.SWITCHLANEDOWN, 1.0f);
                         if (obstacles[2])
                         {
-                            controls.processInput(4, 1.0f);
+                            controls.processInput(TiltControls.SWITCHLANEDOWN, 1.0f);
                         }
                         break;
                     default:
@@ -161,24 +161,24 @@ public class AIController : MonoBehaviour
                     case 0: //left lane
                         if (riders[1])
                         {
-                            controls.processInput(3, 1.0f);
+                            controls.processInput(TiltControls.SWITCHLANEUP, 1.0f);
                         }
                         break;
                     case 1: //center left
                     case 2: // center right
                         if (riders[controls.Lane + 1])
                         {
-                            controls.processInput(3, 1.0f);
+                            controls.processInput(TiltControls.SWITCHLANEUP, 1.0f);
                         }
                         else if (riders[controls.Lane - 1])
                         {
-                            controls.processInput(4, 1.0f);
+                            controls.processInput(TiltControls.SWITCHLANEDOWN, 1.0f);
                         }
                         break;
                     case 3: //right lane
                         if (riders[2])
                         {
-                            controls.processInput(4, 1.0f);
+                            controls.processInput(TiltControls.SWITCHLANEDOWN, 1.0f);
                         }
                         break;
                     default:

@@ -43,13 +43,13 @@ public class InputManager : MonoBehaviour
                     || (!isHorizontalTilt && Input.GetKeyDown(KeyCode.A))
                     || Input.GetKeyDown(KeyCode.LeftArrow))
             {
-                controls.processInput(3, 1.0f);
+                controls.processInput(TiltControls.SWITCHLANEUP, 1.0f);
             }
             else if ((isHorizontalTilt && Input.GetKeyDown(KeyCode.S))
                     || (!isHorizontalTilt && Input.GetKeyDown(KeyCode.D))
                     || Input.GetKeyDown(KeyCode.RightArrow))
             {
-                controls.processInput(4, 1.0f);
+                controls.processInput(TiltControls.SWITCHLANEDOWN, 1.0f);
             }
 
             if ((isHorizontalTilt && Input.GetKey(KeyCode.D))
@@ -67,12 +67,12 @@ public class InputManager : MonoBehaviour
                 tilting = true;
             }
 
-            // Space sends both JUMP and BANISH_BAIL on the same frame.
+            // Space sends both BUNNYHOP and BAILCORRECTION on the same frame.
             if (Input.GetKeyDown(KeyCode.Space))
             {
                 controls.processInput(TiltControls.BUNNYHOP, 1.0f);
             }
-            // S also steers or tilts depending on isHorizontalTilt, so LAND fires alongside that
+            // S also steers or tilts depending on isHorizontalTilt, so STOMPDOWN fires alongside that
             // input.
             if (Input.GetKeyDown(KeyCode.S))
             {
@@ -80,7 +80,7 @@ public class InputManager : MonoBehaviour
             }
             if (Input.GetMouseButtonDown(1) || Input.GetKeyDown(KeyCode.E) || Input.GetKeyDown(KeyCode.LeftControl))
             {
-                controls.processInput(5, 1.0f);
+                controls.processInput(TiltControls.STOMPDOWN, 1.0f);
             }
             if (Input.GetKeyDown(KeyCode.X))
             {
@@ -103,7 +103,7 @@ public class InputManager : MonoBehaviour
 				//if the input is greater or less than the limit
 				if((-Input.acceleration.x > inputThreshold) || (-Input.acceleration.x < -inputThreshold))
 				{
-					controls.processInput(1, (-Input.acceleration.x*tiltSensativity));
+					controls.processInput(TiltControls.TILTBACK, (-Input.acceleration.x*tiltSensativity));
 					tilting = true;
 				}
 			}
@@ -113,7 +113,7 @@ public class InputManager : MonoBehaviour
 				inputX = -Input.acceleration.y + -0.8f;
 				if((inputX > inputThreshold) || (inputX < -inputThreshold))
 				{
-					controls.processInput(1, (inputX*tiltSensativity));
+					controls.processInput(TiltControls.TILTBACK, (inputX*tiltSensativity));
 					tilting = true;
 				}
 			}
