@@ -19,7 +19,7 @@ public class BounceFix : MonoBehaviour {
 	{
 		// Change per physics step, not a velocity per second; negative while falling.
 		yVelocity = transform.position.y - lastPos;
-        if (Physics.Raycast(transform.position, Vector3.down, rayLength, (int)layerMask))
+        if (Physics.Raycast(transform.position, Vector3.down, rayLength, layerMask))
         {
 
             // Force is applied only on the first step in contact, and yVelocity is negative, so

@@ -9,7 +9,7 @@ public class CoinObject : ItemObject
 	{
 		// Only the local player's pickup plays sound and adds to the match coin count, but the
 		// coin is removed for every picker.
-		if ( (UnityEngine.Object)tControl == (UnityEngine.Object)TiltControls.MainPlayer )
+		if ( tControl == TiltControls.MainPlayer )
 		{
 			DarkTonic.MasterAudio.MasterAudio.PlaySound3DAtVector3( "coins", this.transform.position );
 
