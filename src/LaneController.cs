@@ -85,10 +85,8 @@ public class LaneController : MonoBehaviour
 	
 	public float GetOffsetFromLaneCenter(float xCoord, int currentLane)
 	{
-		float offsetFromCenter;
 		// Distance from the lane's centre; e.g. x -2.125 in lane 0 (centred at -2.625) gives 0.5.
-		offsetFromCenter = Mathf.Abs(xCoord - (laneOffset + 1.75f*(currentLane)));
-		return offsetFromCenter;
+		return Mathf.Abs(xCoord - (laneOffset + 1.75f*(currentLane)));
 	}
 	
 	public int MoveLaneDown(int currentLane)

@@ -16,7 +16,6 @@ namespace Items
         /// </summary>
         public override void itemEffect(TiltControls activatingPlayer)
         {
-            GameObject NewObject = null;
             Vector3 startingSpawnPos = activatingPlayer.transform.position + Vector3.forward * 2f;
 
             // If no laps remain, nothing is spawned.
@@ -30,7 +29,7 @@ namespace Items
                     Vector3 spawnPosition = new Vector3(xAxis, startingSpawnPos.y, startingSpawnPos.z);
                     spawnPosition = spawnPosition + new Vector3(0,0, (-LapHandler.Instance.TrackLength * lap));
                     // Network instantiation makes the mines exist on every client.
-                    NewObject = PhotonNetwork.Instantiate("Caltrop_Object", spawnPosition, Quaternion.identity, 0);
+                    PhotonNetwork.Instantiate("Caltrop_Object", spawnPosition, Quaternion.identity, 0);
                 }
             }
         }
