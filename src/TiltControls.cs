@@ -439,12 +439,12 @@ public class TiltControls : MonoBehaviour
 							if (!counting)
 							{
 								counting = true;
-								currentTime = Time.time;
+								stallStartTime = Time.time;
 							}
 						}
 					}
 
-					if (counting && Time.time > (currentTime + 1.5f))
+					if (counting && Time.time > (stallStartTime + 1.5f))
 					{
 						counting = false;
 
@@ -570,14 +570,14 @@ public class TiltControls : MonoBehaviour
 				{
 					bailTimer += Time.deltaTime;
 
-					float duration = bailTimer / CharStats.bailTime;
+					float bailProgress = bailTimer / CharStats.bailTime;
 
 					if (!frame.isKinematic)
 					{
 						// Speed fades linearly to zero over bailTime. At half of bailTime it is at
 						// half the cap. Correction taps add to bailTimer, so they shorten the
 						// bail.
-						frame.velocity = (frame.velocity.normalized * currentMaxSpeed) * (1 - duration);
+						frame.velocity = (frame.velocity.normalized * currentMaxSpeed) * (1 - bailProgress);
 					}
 				}
 				else
@@ -1459,7 +1459,7 @@ public class TiltControls : MonoBehaviour
 	bool tilted = false;
 	bool flipped = false;
 
-	float currentTime;
+	float stallStartTime;
 
 	public void onPlace(int[] placement)
 	{
