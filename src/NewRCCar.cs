@@ -26,14 +26,14 @@ public class NewRCCar : MonoBehaviour {
 			transform.position = new Vector3(point.x, hit.point.y, point.z);
 		}
 
-		float dis = Mathf.Infinity;
+		float closestDistance = Mathf.Infinity;
 
 		foreach (GameObject go in GameObject.FindGameObjectsWithTag("Player")) {
-			float tempDis = Vector3.Distance(transform.position, go.transform.position);
+			float distance = Vector3.Distance(transform.position, go.transform.position);
 
 			// Targets the nearest tagged player other than the one that launched it.
-			if (tempDis < dis && go.transform != thisPlayer) {
-				dis = tempDis;
+			if (distance < closestDistance && go.transform != thisPlayer) {
+				closestDistance = distance;
 				target = go.transform;
 			}
 		}
