@@ -21,11 +21,11 @@ namespace Items
             // If no laps remain, nothing is spawned.
             for (int lap = 0; lap < (LapHandler.Instance.numberOfLaps - activatingPlayer.LapsCompleted); lap++)
             {
-                for (int numLanes = 0; numLanes < numberOfLanes; numLanes++)
+                for (int lane = 0; lane < numberOfLanes; lane++)
                 {
                     float xAxis;
                     // Lane x values are -2.6, -0.85, 0.9 and 2.65.
-                    xAxis = laneStartPos + laneWidth * numLanes;
+                    xAxis = laneStartPos + laneWidth * lane;
                     Vector3 spawnPosition = new Vector3(xAxis, startingSpawnPos.y, startingSpawnPos.z);
                     spawnPosition = spawnPosition + new Vector3(0,0, (-LapHandler.Instance.TrackLength * lap));
                     // Network instantiation makes the mines exist on every client.
