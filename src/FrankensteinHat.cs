@@ -5,6 +5,6 @@ public class FrankensteinHat : Hat {
     public override void HatPerk()
     {
         // Depends on the order of ItemManager.ItemList.
-        TiltControls.MainPlayer.assignItem(Items.ItemManager.Instance.ItemList[1]);
+        TiltControls.MainPlayer.assignItem(Items.ItemManager.Instance.ItemList[(int)Items.ItemManager.ItemTypes.Lightning]);
     }
 }
