@@ -16,7 +16,7 @@ public class BoostParticle : MonoBehaviour {
 			Debug.Log (other.name + " - Entered ");
 			boostParticle.Play();
 			// The boost effect stops 1.8 s after each entry.
-			StartCoroutine (DestroyParticle ());
+			StartCoroutine (StopBoostParticle ());
 		}
 		if(other.tag == "Dirt")
 		{
@@ -32,7 +32,7 @@ public class BoostParticle : MonoBehaviour {
 		}
 	}
 
-	IEnumerator DestroyParticle() {
+	IEnumerator StopBoostParticle() {
 		yield return new WaitForSeconds(1.8f);
 		boostParticle.Stop();
 	}

@@ -12,11 +12,11 @@ public class BushParticle : MonoBehaviour {
 		if(other.tag == "Player")
 		{
 			leafParticle.Play();
-			StartCoroutine (DestroyParticle ());
+			StartCoroutine (StopLeafParticle ());
 		}
 	}
 
-	IEnumerator DestroyParticle() {
+	IEnumerator StopLeafParticle() {
 		// Each exit starts its own coroutine, so the earliest pending one stops the effect.
 		yield return new WaitForSeconds(1f);
 		leafParticle.Stop();
