@@ -49,15 +49,15 @@ public class NewRCCar : MonoBehaviour {
 		Vector3 p = transform.position;
 		RaycastHit hit;
 		RaycastHit hit2;
-		float tempY = 0f;
+		float groundY = 0f;
 		float rot = 0f;
 
 		// Two rays one unit apart along z give the slope; both must hit to count as grounded.
 		if (Physics.Raycast (p + Vector3.up * 1f, Vector3.down, out hit, 1.2f, mask) && Physics.Raycast(p + new Vector3 (0f, 1f, -1f), Vector3.down, out hit2, 1.2f, mask)) {
-			tempY = hit.point.y;
+			groundY = hit.point.y;
 			// Height difference becomes pitch; e.g. 0.5 gives -27 degrees.
 			rot = (hit.point.y - hit2.point.y) * -0.6f * 90f;
-			transform.position = new Vector3 (p.x, tempY, p.z);
+			transform.position = new Vector3 (p.x, groundY, p.z);
 			transform.eulerAngles = new Vector3 (rot, 0f, 0f);
 			rotatingDown = false;
 		} else {
