@@ -74,15 +74,15 @@ public static class RaceScene
 		GameObject item = Go("ItemButton", hud.transform);
 		item.AddComponent<UIButton>();
 		panel.itemButton = Go("ItemSprite", item.transform).AddComponent<UISprite>();
-		Set(item.AddComponent<GameplayUI.ItemButton>(), "itemLabel", Label("ItemLabel", hud.transform));
+		Set(item.AddComponent<GamePlayUI.ItemButton>(), "itemLabel", Label("ItemLabel", hud.transform));
 		Button("PauseButton", hud.transform).gameObject.AddComponent<GamePlayUI.Pause>();
 		Button("RestartButton", hud.transform).gameObject.AddComponent<GamePlayUI.RestartButton>();
 		Button("ExitButton", hud.transform).gameObject.AddComponent<GamePlayUI.ExitGameButton>();
-		Go("LaneUpButton", hud.transform).AddComponent<GameplayUI.LaneChangeButton>();
-		Go("LaneDownButton", hud.transform).AddComponent<GameplayUI.LaneChangeButton>().isUpButton = false;
+		Go("LaneUpButton", hud.transform).AddComponent<GamePlayUI.LaneChangeButton>();
+		Go("LaneDownButton", hud.transform).AddComponent<GamePlayUI.LaneChangeButton>().isUpButton = false;
 		GameObject turbo = Go("TurboButton", hud.transform);
 		Go("TurboSprite", turbo.transform).AddComponent<UISprite>().spriteName = "Turbo Up";
-		turbo.AddComponent<GameplayUI.TurboButton>();
+		turbo.AddComponent<GamePlayUI.TurboButton>();
 		GamePlayUI.PositionMeter meter = Go("PositionMeter", hud.transform).AddComponent<GamePlayUI.PositionMeter>();
 		meter.positionIndicators = new PositionIndicator[4];
 		for (int i = 0; i < 4; i++)

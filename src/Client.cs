@@ -352,7 +352,7 @@ public class Client : Photon.MonoBehaviour {
         TiltControls riderControls = joiningRider.GetComponent<TiltControls>();
         riderControls.Lane = lane;
         TiltControls.MainPlayer = riderControls;
-        GameplayUI.LaneChangeButton.mainBikeControls = riderControls;
+        GamePlayUI.LaneChangeButton.mainBikeControls = riderControls;
         Camera.main.GetComponent<CameraLogic>().CamTrack = joiningRider.transform.FindChild("CamTrack").gameObject;
     }
 

@@ -84,7 +84,7 @@ public class InputManager : MonoBehaviour
             }
             if (Input.GetKeyDown(KeyCode.X))
             {
-                GameplayUI.ItemButton.Instance.buttonAction();
+                GamePlayUI.ItemButton.Instance.buttonAction();
             }
             if (Input.GetKeyDown(KeyCode.Space))
             {

@@ -1404,7 +1404,7 @@ public class TiltControls : MonoBehaviour
 
 			if (this == MainPlayer)
 			{
-				InGamePanel.Instance.itemButton.transform.parent.GetComponent<GameplayUI.ItemButton>().ButtonDownName = newItem._ButtonSpriteDown;
+				InGamePanel.Instance.itemButton.transform.parent.GetComponent<GamePlayUI.ItemButton>().ButtonDownName = newItem._ButtonSpriteDown;
 				InGamePanel.Instance.itemButton.spriteName = newItem._ButtonSpriteName;
 				InGamePanel.Instance.itemButton.enabled = true;
 			}

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace GameplayUI
+namespace GamePlayUI
 {
     public class ItemButton : MonoBehaviour
     {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-namespace GameplayUI
+namespace GamePlayUI
 {
     public class LaneChangeButton : MonoBehaviour
     {

@@ -1,5 +1,5 @@
 using UnityEngine;
-namespace GameplayUI
+namespace GamePlayUI
 {
     public class TurboButton : MonoBehaviour
     {
