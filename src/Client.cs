@@ -37,7 +37,7 @@ public class Client : Photon.MonoBehaviour {
         get
         {
             if (instance == null)
-                instance = FindObjectOfType<Client>() as Client;
+                instance = FindObjectOfType<Client>();
             
             return instance;
         }

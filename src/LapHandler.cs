@@ -62,7 +62,7 @@ public class LapHandler : MonoBehaviour {
 		{
 			// Three laps of length 100 put copies at -100 and -200 from the original.
 			pos = track.transform.position + new Vector3(0,0, -trackLength * i);
-			lastTrack = (GameObject)Instantiate(track, pos, Quaternion.identity);
+			lastTrack = Instantiate(track, pos, Quaternion.identity);
 			Instantiate(backGround, pos + bgOffset, Quaternion.identity);
 		}
 		

@@ -47,7 +47,7 @@ namespace GamePlayUI
                 // Hides the icon and clears the name, so Update shows an empty label after use.
                 transform.GetChild(0).GetComponent<UISprite>().enabled = false;
 				ButtonDownName = string.Empty;
-                TiltControls.MainPlayer.processInput((int)TiltControls.ITEM);
+                TiltControls.MainPlayer.processInput(TiltControls.ITEM);
             }
         }
 

@@ -27,8 +27,8 @@ namespace GamePlayUI
                 if (pressed)
                 {
                     mainBikeControls.processInput(isUpButton ?
-                        (int)TiltControls.SWITCHLANEUP :
-                        (int)TiltControls.SWITCHLANEDOWN);
+                        TiltControls.SWITCHLANEUP :
+                        TiltControls.SWITCHLANEDOWN);
                 }
                 // WaitForSeconds uses scaled time, so repeats stop while timeScale is 0.
                 yield return new WaitForSeconds(inputDelay);

@@ -35,18 +35,18 @@ namespace GamePlayUI
                 tapTimer = 0f;
                 _sprite.spriteName = "Turbo Down";
                 // Pedal is sent on press; on release it is sent again with 0.
-                TiltControls.MainPlayer.processInput((int)TiltControls.ACCELERATE);
+                TiltControls.MainPlayer.processInput(TiltControls.ACCELERATE);
             }
             else
             {
                 _pressed = false;
                 _sprite.spriteName = "Turbo Up";
-                TiltControls.MainPlayer.processInput((int)TiltControls.ACCELERATE, 0f);
+                TiltControls.MainPlayer.processInput(TiltControls.ACCELERATE, 0f);
 
 				// A release under 0.1 seconds after the press also sends a Tap.
 				if(tapTimer < 0.1f)
 				{
-					TiltControls.MainPlayer.processInput((int)TiltControls.BAILCORRECTION);
+					TiltControls.MainPlayer.processInput(TiltControls.BAILCORRECTION);
 				}
             }
         }
