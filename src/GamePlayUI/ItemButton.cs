@@ -39,8 +39,8 @@ namespace GamePlayUI
         {
             Debug.Log("button press");
 
-            // An item is used only while BailState is -1 and the race has started.
-            if (TiltControls.MainPlayer.BailState == -1 && TiltControls.MainPlayer.Started)
+            // An item is used only while BailState is NOBAIL and the race has started.
+            if (TiltControls.MainPlayer.BailState == TiltControls.NOBAIL && TiltControls.MainPlayer.Started)
             {
                 //send input to the controller.
                 transform.GetChild(0).GetComponent<UISprite>().spriteName = _buttonDownName;
