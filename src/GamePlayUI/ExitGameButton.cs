@@ -7,9 +7,9 @@ namespace GamePlayUI
         void Awake()
         {  // subscribe to event
 
-            UIButton pauseButton = GetComponent<UIButton>();
+            UIButton exitButton = GetComponent<UIButton>();
             // Hooked in Awake so the handler is attached before any click can arrive.
-            EventDelegate.Add(pauseButton.onClick, exitGame);
+            EventDelegate.Add(exitButton.onClick, exitGame);
         }
 
         void exitGame()

@@ -73,10 +73,10 @@ namespace GamePlayUI
 			}
 			if (Input.GetMouseButtonUp(0))
 			{
-				var dy = Mathf.Abs(this.startPos - Input.mousePosition.x);
+				var dx = Mathf.Abs(this.startPos - Input.mousePosition.x);
 				// A release within 10 pixels horizontally of the press counts as a tap. For
 				// example, a press at x=200 and a release at x=208 gives 8 and uses the item.
-				if (dy < 10f && !pressedOnButton)
+				if (dx < 10f && !pressedOnButton)
 				{
 					buttonAction();
 				}
