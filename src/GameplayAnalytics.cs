@@ -30,8 +30,7 @@ public class GameplayAnalytics : MonoBehaviour {
 			al.LogEvent("User", "Used Character", client.selectedRider, 0);
 			al.LogEvent("User", "Placed", client.playerPlace.ToString(), 0);
 			al.LogEvent("User", "Bailed", client.bails + " Times", 0);
-			string h = Store.Instance.GetCurrentHat().displayName;
-			al.LogEvent("User", "Used Hat", h, 0);
+			al.LogEvent("User", "Used Hat", Store.Instance.GetCurrentHat().displayName, 0);
 		}
 	}
 }
