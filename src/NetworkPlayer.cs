@@ -34,7 +34,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
 		}
 
 
-		GameObject go = transform.FindChildByTag("Character").gameObject;
+		GameObject character = transform.FindChildByTag("Character").gameObject;
 
 		playerTC = GetComponent<TiltControls>();
 		//gets the a list of stats from the master dontdestroy object; before the hat, whose perk adds to them
@@ -45,12 +45,12 @@ public class NetworkPlayer : Photon.MonoBehaviour
 		// AI.
 		if (photonView.owner.isMasterClient && Client.Instance.aiPlayers - 1 != Client.Instance.CharacterManager.FindIndex(w => w.name == ownerChar))
 		{
-			HatPopper.PlaceRandomHat(go);
+			HatPopper.PlaceRandomHat(character);
 			isAI = true;
 		}
 		else
 		{
-			HatPopper.PlaceClientHat(go, photonView.owner.customProperties["CharHat"].ToString(), photonView.isMine);
+			HatPopper.PlaceClientHat(character, photonView.owner.customProperties["CharHat"].ToString(), photonView.isMine);
 		}
 		Client.Instance.startingLine.onStart += playerTC.onStart;
 
@@ -58,9 +58,9 @@ public class NetworkPlayer : Photon.MonoBehaviour
 
 
 		//moves the character inside the main the prefab
-		go.transform.parent = transform;
-		go.transform.localPosition = new Vector3(0, -0, 0);
-		go.transform.localRotation = Quaternion.identity;
+		character.transform.parent = transform;
+		character.transform.localPosition = new Vector3(0, -0, 0);
+		character.transform.localRotation = Quaternion.identity;
 
 		if (GetComponent<AIController>().enabled)
 		{
@@ -72,7 +72,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
 		}
 
 		//gets the animator from the character
-		GetComponent<ProxyAnimator>().animController[0] = go.GetComponent<Animator>();
+		GetComponent<ProxyAnimator>().animController[0] = character.GetComponent<Animator>();
 		
 
 		
