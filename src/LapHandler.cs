@@ -67,12 +67,12 @@ public class LapHandler : MonoBehaviour {
 		}
 		
 		// The end prop moves to the last copy's end marker, which also bounds the position meter.
-		Vector3 nextSwapPos = lastTrack.transform.FindChild("LevelEndEmpty").position;
+		Vector3 levelEndPos = lastTrack.transform.FindChild("LevelEndEmpty").position;
 		
-		endZ = nextSwapPos.z;
+		endZ = levelEndPos.z;
 
 		endProp = GameObject.FindWithTag("LevelEndProp");
-		endProp.transform.position = nextSwapPos;
+		endProp.transform.position = levelEndPos;
 
        GamePlayUI.PositionMeter.Instance.Setup(startingZ , endZ);
 		

@@ -50,7 +50,7 @@ public class MessageBoard : MonoBehaviour {
     private bool started = false;
 
     private UILabel _messageLabel;
-    private UILabel _finishLabel;
+    private UILabel _lapLabel;
     private UILabel _timerLabel;
     [SerializeField]
     private float _messageDisplayTime = .8f;
@@ -134,7 +134,7 @@ public class MessageBoard : MonoBehaviour {
     void Start ()
     {
         _messageLabel = InGamePanel.Instance.bottomMessageDisplay;
-        _finishLabel = InGamePanel.Instance.lapLabel;
+        _lapLabel = InGamePanel.Instance.lapLabel;
         _timerLabel = InGamePanel.Instance.timeLabel;
     }
 
