@@ -71,16 +71,16 @@ public class FollowRiderLaneHeight : CameraBehavior {
 		}
 		
 		// Ray from rider toward the camera finds a lane ceiling between them.
-		Vector3 hitNormal = (rider.transform.position - location).normalized;
+		Vector3 towardRider = (rider.transform.position - location).normalized;
 		
 		Vector3 start = rider.transform.position;
 		float dist = (rider.transform.position - location).magnitude;
 		RaycastHit hit;
-		if(Physics.Raycast(start, -hitNormal, out hit, dist + ceilingCollideDistance)){
+		if(Physics.Raycast(start, -towardRider, out hit, dist + ceilingCollideDistance)){
 			if(hit.collider.name.Contains("lane")){
 				// Only lane colliders pull the camera in, holding it ceilingCollideDistance short
 				// of the hit.
-				location = hit.point + hitNormal * ceilingCollideDistance;
+				location = hit.point + towardRider * ceilingCollideDistance;
 			}
 		}
 
