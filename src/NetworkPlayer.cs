@@ -59,7 +59,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
 
 		//moves the character inside the main the prefab
 		character.transform.parent = transform;
-		character.transform.localPosition = new Vector3(0, -0, 0);
+		character.transform.localPosition = new Vector3(0, 0, 0);
 		character.transform.localRotation = Quaternion.identity;
 
 		if (GetComponent<AIController>().enabled)
