@@ -62,17 +62,17 @@ public class LapHandler : MonoBehaviour {
 		{
 			// Three laps of length 100 put copies at -100 and -200 from the original.
 			pos = track.transform.position + new Vector3(0,0, -trackLength * i);
-			lastTrack = (GameObject)Instantiate(track, pos, Quaternion.identity);
+			lastTrack = Instantiate(track, pos, Quaternion.identity);
 			Instantiate(backGround, pos + bgOffset, Quaternion.identity);
 		}
 		
 		// The end prop moves to the last copy's end marker, which also bounds the position meter.
-		Vector3 nextSwapPos = lastTrack.transform.FindChild("LevelEndEmpty").position;
+		Vector3 levelEndPos = lastTrack.transform.FindChild("LevelEndEmpty").position;
 		
-		endZ = nextSwapPos.z;
+		endZ = levelEndPos.z;
 
 		endProp = GameObject.FindWithTag("LevelEndProp");
-		endProp.transform.position = nextSwapPos;
+		endProp.transform.position = levelEndPos;
 
        GamePlayUI.PositionMeter.Instance.Setup(startingZ , endZ);
 		

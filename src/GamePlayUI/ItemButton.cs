@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace GameplayUI
+namespace GamePlayUI
 {
     public class ItemButton : MonoBehaviour
     {
@@ -39,15 +39,15 @@ namespace GameplayUI
         {
             Debug.Log("button press");
 
-            // An item is used only while BailState is -1 and the race has started.
-            if (TiltControls.MainPlayer.BailState == -1 && TiltControls.MainPlayer.Started)
+            // An item is used only while BailState is NOBAIL and the race has started.
+            if (TiltControls.MainPlayer.BailState == TiltControls.NOBAIL && TiltControls.MainPlayer.Started)
             {
                 //send input to the controller.
                 transform.GetChild(0).GetComponent<UISprite>().spriteName = _buttonDownName;
                 // Hides the icon and clears the name, so Update shows an empty label after use.
                 transform.GetChild(0).GetComponent<UISprite>().enabled = false;
 				ButtonDownName = string.Empty;
-                TiltControls.MainPlayer.processInput((int)TiltControls.ITEM);
+                TiltControls.MainPlayer.processInput(TiltControls.ITEM);
             }
         }
 
@@ -73,10 +73,10 @@ namespace GameplayUI
 			}
 			if (Input.GetMouseButtonUp(0))
 			{
-				var dy = Mathf.Abs(this.startPos - Input.mousePosition.x);
+				var dx = Mathf.Abs(this.startPos - Input.mousePosition.x);
 				// A release within 10 pixels horizontally of the press counts as a tap. For
 				// example, a press at x=200 and a release at x=208 gives 8 and uses the item.
-				if (dy < 10f && !pressedOnButton)
+				if (dx < 10f && !pressedOnButton)
 				{
 					buttonAction();
 				}

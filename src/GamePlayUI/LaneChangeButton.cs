@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-namespace GameplayUI
+namespace GamePlayUI
 {
     public class LaneChangeButton : MonoBehaviour
     {
@@ -27,8 +27,8 @@ namespace GameplayUI
                 if (pressed)
                 {
                     mainBikeControls.processInput(isUpButton ?
-                        (int)TiltControls.SWITCHLANEUP :
-                        (int)TiltControls.SWITCHLANEDOWN);
+                        TiltControls.SWITCHLANEUP :
+                        TiltControls.SWITCHLANEDOWN);
                 }
                 // WaitForSeconds uses scaled time, so repeats stop while timeScale is 0.
                 yield return new WaitForSeconds(inputDelay);
