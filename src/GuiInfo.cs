@@ -37,15 +37,15 @@ public class GuiInfo : MonoBehaviour {
 	
 	public static void Pause()
 	{
-		// Toggles isPaused. someBool records that the first branch just paused, so the second
+		// Toggles isPaused. justPaused records that the first branch just paused, so the second
 		// check does not undo it.
-		bool someBool = false;
+		bool justPaused = false;
 		if(!isPaused)
 		{
 			isPaused= true;
-			someBool = true;
+			justPaused = true;
 		}
-		if(isPaused&&!someBool)
+		if(isPaused&&!justPaused)
 		{
 			isPaused = false;
 		}
@@ -63,14 +63,14 @@ public class GuiInfo : MonoBehaviour {
 
     public static void setMusic()
     {
-        // Toggles the flag; someBool keeps the second branch from undoing the first.
-        bool someBool = false;
+        // Toggles the flag; justMuted keeps the second branch from undoing the first.
+        bool justMuted = false;
         if(isMusicActive)
         {
             isMusicActive = false;
-            someBool = true;
+            justMuted = true;
         }
-        if(!isMusicActive && !someBool)
+        if(!isMusicActive && !justMuted)
         {
             isMusicActive = true;
         }
@@ -82,13 +82,13 @@ public class GuiInfo : MonoBehaviour {
 	public static void setFX()
     {
         // Same toggle as setMusic, applied to sound effects.
-        bool someBool = false;
+        bool justMuted = false;
         if(isFXActive)
         {
             isFXActive = false;
-            someBool = true;
+            justMuted = true;
         }
-        if(!isFXActive && !someBool)
+        if(!isFXActive && !justMuted)
         {
             isFXActive = true;
         }
