@@ -25,9 +25,9 @@ public class GuiInfo : MonoBehaviour {
     
 
 
-    public static void setPage(EGuiPage n)
+    public static void setPage(EGuiPage page)
     {
-        guiPage = n;
+        guiPage = page;
     }
 
     public static EGuiPage getPage()
@@ -56,9 +56,9 @@ public class GuiInfo : MonoBehaviour {
 	
 	
 	
-    public static void SelectLevel(int n)
+    public static void SelectLevel(int level)
     {
-        selectedLevel = n;
+        selectedLevel = level;
     }
 
     public static void setMusic()
