@@ -13,8 +13,7 @@ public class CoinBatches : MonoBehaviour {
 			go.SetActive(false);
 		}
 
-		GameObject[] Temp = GameObject.FindGameObjectsWithTag ("CoinBatch");
-		coinBatches [Temp.Length].SetActive (true);
+		coinBatches [GameObject.FindGameObjectsWithTag ("CoinBatch").Length].SetActive (true);
 	
 	}
 }
