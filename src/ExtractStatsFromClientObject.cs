@@ -105,11 +105,9 @@ public class ExtractStatsFromClientObject : MonoBehaviour
     private float CalculateRangeVal(float rangeMin, float rangeMax, float statVal)
     {
         float range = Mathf.Abs(rangeMin - rangeMax);
-        float topHalf = Mathf.Abs(rangeMin - statVal);
+        float distance = Mathf.Abs(rangeMin - statVal);
 
-        float rangeVal = topHalf / range;
-
-        return rangeVal;
+        return distance / range;
     }
 
     private float AverageValues(float[] values)
@@ -139,10 +137,10 @@ public class ExtractStatsFromClientObject : MonoBehaviour
     private float CalculateJump(Client.CharacterObject charObj)
     {
         //Range values are backwards on this.  Lowest Gravity is "The Highest Jump"
-        float yOffset = CalculateRangeVal(INAIRGRAV_MAX, INAIRGRAV_MIN, charObj.CharacterStats.inAirGravity);
+        float airGravity = CalculateRangeVal(INAIRGRAV_MAX, INAIRGRAV_MIN, charObj.CharacterStats.inAirGravity);
         float bunnyJump = CalculateRangeVal(BUNNY_HOP_MIN, BUNNY_HOP_MAX, charObj.CharacterStats.bunnyHopUpVelocity);
 
-        return AverageValues(new float[] { yOffset, bunnyJump });
+        return AverageValues(new float[] { airGravity, bunnyJump });
     }
 
     /*
