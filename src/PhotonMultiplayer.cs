@@ -370,15 +370,15 @@ public class PhotonMultiplayerInstantiator : MonoBehaviour
 	public static PhotonMultiplayer Instantiate() 
 	{
 		// Requires an instantiator's Start to have set Instance beforehand.
-		GameObject obj     = UnityEngine.Object.Instantiate<GameObject>(Instance.prefab);
-        PhotonMultiplayer pm = obj.GetComponent<PhotonMultiplayer>();
+		GameObject multiplayerObject = UnityEngine.Object.Instantiate<GameObject>(Instance.prefab);
+        PhotonMultiplayer pm = multiplayerObject.GetComponent<PhotonMultiplayer>();
 		if (pm == null)
 		{
 			Debug.LogError("PhotonMultiplayer prefab could not be instantiated");
 		}
 		else
 		{
-			PhotonView lView = obj.GetComponent<PhotonView>();
+			PhotonView lView = multiplayerObject.GetComponent<PhotonView>();
             // The prefab's view takes a fixed ID so every client addresses the same object with
             // its RPCs.
             lView.viewID = 1;
