@@ -20,9 +20,9 @@ public class GuiLevelSelect : MonoBehaviour
 	static float lvlRow1 = 1.5f*(Screen.height/5);
 	static float lvlRow2 = 3f*(Screen.height/5);
 
-	public static void Display(GUISkin skin1, GUISkin emptySkin, Texture2D trophyLabel)  
+	public static void Display(GUISkin buttonSkin, GUISkin emptySkin, Texture2D trophyLabel)  
 	{
-		GUI.skin = skin1;
+		GUI.skin = buttonSkin;
 		// levelIndex keeps counting across pages. Page i shows 10i+1..10i+5 in row 1 and
 		// 10i+6..10i+10 in row 2.
 		int levelIndex = 1;	

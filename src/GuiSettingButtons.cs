@@ -2,15 +2,15 @@ using UnityEngine;
 
 public class GuiSettingButtons : MonoBehaviour
 {	
-	public static void Display(GUISkin skin1, GUISkin skin2)
+	public static void Display(GUISkin buttonSkin, GUISkin facebookSkin)
 	{
 		if (GuiInfo.getPage() == GuiInfo.EGuiPage.Options)
 		{
-			// A null skin draws the background with Unity's default skin. skin1 then applies to
-			// the panel.
+			// A null skin draws the background with Unity's default skin. buttonSkin then applies
+			// to the panel.
 			GUI.skin = null;
 			GUI.Box(new Rect(-10, -10, Screen.width+20, Screen.height+20), "");		//Background
-			GUI.skin = skin1;
+			GUI.skin = buttonSkin;
 
 			//Value for the box
 			float boxW = 3*(Screen.width/5);
@@ -62,9 +62,9 @@ public class GuiSettingButtons : MonoBehaviour
 			}
 
 
-			// skin2 applies only to this button. skin1 is restored after it so later GUI calls are
-			// unaffected.
-			GUI.skin = skin2;
+			// facebookSkin applies only to this button. buttonSkin is restored after it so later GUI
+			// calls are unaffected.
+			GUI.skin = facebookSkin;
 			float buttonW3 = Screen.width/5;
 			float buttonH3 = Screen.height/8;
 			float buttonX3 = Screen.width/2 - buttonW3/2;
@@ -76,7 +76,7 @@ public class GuiSettingButtons : MonoBehaviour
 				}
 			}
 			
-			GUI.skin = skin1;
+			GUI.skin = buttonSkin;
 		}
 		
 	}

@@ -3,11 +3,11 @@ using UnityEngine;
 public class GuiTitleButtons : MonoBehaviour
 {
 	/// <summary>
-	/// A null skin2 or skin3 falls back to Unity's default skin.
+	/// A null settingsSkin or facebookSkin falls back to Unity's default skin.
 	/// </summary>
-	public static void Display(GUISkin skin1, GUISkin skin2 = null, GUISkin skin3 = null)
+	public static void Display(GUISkin buttonSkin, GUISkin settingsSkin = null, GUISkin facebookSkin = null)
 	{
-		GUI.skin = skin1;
+		GUI.skin = buttonSkin;
 		//single player
 		float buttonWidth = Screen.width/4;
 		float buttonHeight = Screen.height/6;
@@ -43,7 +43,7 @@ public class GuiTitleButtons : MonoBehaviour
 			}
 		}
 
-		GUI.skin = skin3;
+		GUI.skin = facebookSkin;
 
 		//facebook login
 		float buttonW3 = Screen.width/5;
@@ -58,7 +58,7 @@ public class GuiTitleButtons : MonoBehaviour
 			}
 		}
 
-		GUI.skin = skin2;
+		GUI.skin = settingsSkin;
 
 		//settings
 		if (GuiInfo.getPage() == GuiInfo.EGuiPage.StartingPage)
@@ -77,7 +77,7 @@ public class GuiTitleButtons : MonoBehaviour
 			}
 		}
 
-		GUI.skin = skin1;
+		GUI.skin = buttonSkin;
 		// backgroundColor persists for later GUI calls, so it is reset to white after the store
 		// button.
 		Color translucentBlue = new Color(0.5f, 0.5f, 1f, 0.5f);
