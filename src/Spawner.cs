@@ -18,7 +18,7 @@ public class Spawner : MonoBehaviour
     private void SpawnRacersInternal()
     {
         spawnedRacers.Clear();
-        spawnedRacers.Add((GameObject)Instantiate(playerPrefab, new Vector3(0, 0.77f, 39), Quaternion.Euler(new Vector3(0, 180, 0))));
+        spawnedRacers.Add(Instantiate(playerPrefab, new Vector3(0, 0.77f, 39), Quaternion.Euler(new Vector3(0, 180, 0))));
 
         if (PhotonMultiplayer.Instance != null && !PhotonMultiplayer.Instance.Disconnected())
         {
@@ -34,7 +34,7 @@ public class Spawner : MonoBehaviour
         // makes the index out of range.
         while (spawnedRacers.Count < 4)
         {
-            GameObject cpu = (GameObject)Instantiate(AIPrefabs[Random.Range(0, AIPrefabs.Length)], new Vector3(0, 0.77f, 39), Quaternion.Euler(new Vector3(0, 180, 0)));
+            GameObject cpu = Instantiate(AIPrefabs[Random.Range(0, AIPrefabs.Length)], new Vector3(0, 0.77f, 39), Quaternion.Euler(new Vector3(0, 180, 0)));
             spawnedRacers.Add(cpu);
         }
     }
