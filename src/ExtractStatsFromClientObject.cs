@@ -56,7 +56,7 @@ public class ExtractStatsFromClientObject : MonoBehaviour
     private void UpdateJSON()
     {
         StoredStats ss = new StoredStats();
-        List<StoredStats.StoredStatBlock> statBlock = new List<StoredStats.StoredStatBlock>();
+        List<StoredStats.StoredStatBlock> statBlocks = new List<StoredStats.StoredStatBlock>();
 
         for (int i = 0; i < clientTarget.CharacterManager.Count; i++)
         {
@@ -71,10 +71,10 @@ public class ExtractStatsFromClientObject : MonoBehaviour
                 block.stats.Add(StoredStats.STAT_NAMES[j], Mathf.CeilToInt(BASE * GetStatByIndex(j, clientTarget.CharacterManager[i])));
             }
 
-            statBlock.Add(block);
+            statBlocks.Add(block);
         }
 
-        ss.stats = statBlock;
+        ss.stats = statBlocks;
 
         //Convert to JSON
         string json = JsonConvert.SerializeObject(ss);

@@ -22,7 +22,7 @@ public class Spawner : MonoBehaviour
 
         if (PhotonMultiplayer.Instance != null && !PhotonMultiplayer.Instance.Disconnected())
         {
-            foreach (PhotonPlayer photonPlayers in PhotonNetwork.otherPlayers)
+            foreach (PhotonPlayer otherPlayer in PhotonNetwork.otherPlayers)
             {
                 // One car is added per other player in the session.
                 spawnedRacers.Add(Instantiate(networkPlayerPrefab));
