@@ -56,7 +56,7 @@ public class ExtractStatsFromClientObject : MonoBehaviour
     private void UpdateJSON()
     {
         StoredStats ss = new StoredStats();
-        List<StoredStats.StoredStatBlock> statBlock = new List<StoredStats.StoredStatBlock>();
+        List<StoredStats.StoredStatBlock> statBlocks = new List<StoredStats.StoredStatBlock>();
 
         for (int i = 0; i < clientTarget.CharacterManager.Count; i++)
         {
@@ -71,10 +71,10 @@ public class ExtractStatsFromClientObject : MonoBehaviour
                 block.stats.Add(StoredStats.STAT_NAMES[j], Mathf.CeilToInt(BASE * GetStatByIndex(j, clientTarget.CharacterManager[i])));
             }
 
-            statBlock.Add(block);
+            statBlocks.Add(block);
         }
 
-        ss.stats = statBlock;
+        ss.stats = statBlocks;
 
         //Convert to JSON
         string json = JsonConvert.SerializeObject(ss);
@@ -105,11 +105,9 @@ public class ExtractStatsFromClientObject : MonoBehaviour
     private float CalculateRangeVal(float rangeMin, float rangeMax, float statVal)
     {
         float range = Mathf.Abs(rangeMin - rangeMax);
-        float topHalf = Mathf.Abs(rangeMin - statVal);
+        float distance = Mathf.Abs(rangeMin - statVal);
 
-        float rangeVal = topHalf / range;
-
-        return rangeVal;
+        return distance / range;
     }
 
     private float AverageValues(float[] values)
@@ -139,10 +137,10 @@ public class ExtractStatsFromClientObject : MonoBehaviour
     private float CalculateJump(Client.CharacterObject charObj)
     {
         //Range values are backwards on this.  Lowest Gravity is "The Highest Jump"
-        float yOffset = CalculateRangeVal(INAIRGRAV_MAX, INAIRGRAV_MIN, charObj.CharacterStats.inAirGravity);
+        float airGravity = CalculateRangeVal(INAIRGRAV_MAX, INAIRGRAV_MIN, charObj.CharacterStats.inAirGravity);
         float bunnyJump = CalculateRangeVal(BUNNY_HOP_MIN, BUNNY_HOP_MAX, charObj.CharacterStats.bunnyHopUpVelocity);
 
-        return AverageValues(new float[] { yOffset, bunnyJump });
+        return AverageValues(new float[] { airGravity, bunnyJump });
     }
 
     /*
