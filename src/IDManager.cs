@@ -109,7 +109,7 @@ public class IDManager : MonoBehaviour {
             return;
         }
 
-        if (Application.loadedLevel != 2)
+        if (Application.loadedLevel != (int)CommonScenes.Game)
             GUIBlocker.Instance.BlockGUI();
 
         Idnet.Idnet.I.LoginRegister((loginRegisterException) =>
@@ -117,7 +117,7 @@ public class IDManager : MonoBehaviour {
             if (loginRegisterException != null)
             {
                 Debug.Log("Login / Register failed.");
-                if (Application.loadedLevel != 2)
+                if (Application.loadedLevel != (int)CommonScenes.Game)
                 GUIBlocker.Instance.UnBlockGUI();
             }
             else
@@ -132,7 +132,7 @@ public class IDManager : MonoBehaviour {
                     Debug.Log("User decided not to login.");
                 }
 
-                if (Application.loadedLevel != 2)
+                if (Application.loadedLevel != (int)CommonScenes.Game)
                 GUIBlocker.Instance.UnBlockGUI();
             }
         });
