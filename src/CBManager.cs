@@ -50,9 +50,9 @@ public class CBManager : MonoBehaviour {
         return 
             new UserObject {
                 Coins = 666666,
-                CurrentChar = 100,
-                CurrentHat = 499,
-                Fame = 5,
+                CurrentChar = CharSetupTracker.DEFAULT_CHAR_ID,
+                CurrentHat = CharSetupTracker.DEFAULT_HAT_ID,
+                Fame = FameManager.MAX_FAME,
                 PurchasedItems = new int[0]
             };
     }
@@ -131,10 +131,10 @@ public class CBManager : MonoBehaviour {
         UserObject newUO = new UserObject();
 
         newUO.deviceID = FetchUserID();
-        newUO.Fame = 5;
+        newUO.Fame = FameManager.MAX_FAME;
         newUO.Coins = 0;
-        newUO.CurrentChar = 100;
-        newUO.CurrentHat = 499;
+        newUO.CurrentChar = CharSetupTracker.DEFAULT_CHAR_ID;
+        newUO.CurrentHat = CharSetupTracker.DEFAULT_HAT_ID;
 
         newUO.lastFameTimestamp = DateTime.Now.ToBinary();
 

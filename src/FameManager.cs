@@ -70,7 +70,7 @@ public class FameManager : MonoBehaviour
 
     public void RestoreAllFame()
     {
-        playerFame = 5;
+        playerFame = MAX_FAME;
 
         SaveFame();
     }

@@ -385,10 +385,10 @@ public class IDManager : MonoBehaviour {
         return new UserObject
         {
             deviceID = SystemInfo.deviceUniqueIdentifier,
-            Fame = 5,
+            Fame = FameManager.MAX_FAME,
             Coins = 0,
-            CurrentChar = 100,
-            CurrentHat = 499,
+            CurrentChar = CharSetupTracker.DEFAULT_CHAR_ID,
+            CurrentHat = CharSetupTracker.DEFAULT_HAT_ID,
             lastFameTimestamp = System.DateTime.UtcNow.ToBinary(),
             PurchasedItems = new int[] { },
             trackTimes = new TrackTime[] { },
