@@ -64,7 +64,7 @@ public class ModelPreview : MonoBehaviour
 	{
 		// Prefabs are loaded from Resources under "StoreChars/", and hats under
 		// "StoreChars/Hats/".
-		storeItemPreview = (GameObject)Instantiate(Resources.Load("StoreChars/"+modelPrefabPath));
+		storeItemPreview = (GameObject)Instantiate(Resources.Load(ResourcePaths.STORE_ITEMS + modelPrefabPath));
 		// Parenting to the rotater makes the model spin with it.
 		storeItemPreview.transform.parent = rotater.transform;
 		storeItemPreview.transform.localPosition = Vector3.zero;
@@ -75,7 +75,7 @@ public class ModelPreview : MonoBehaviour
 	{
 		HatJoint hat = storeItemPreview.GetComponentInChildren<HatJoint>();
 		hat.HatOn();
-		hatItemPreview = (GameObject)Instantiate(Resources.Load("StoreChars/Hats/" + hatPrefabPath), hat.transform.position, hat.transform.rotation);
+		hatItemPreview = (GameObject)Instantiate(Resources.Load(ResourcePaths.STORE_ITEMS + ResourcePaths.STORE_HATS + hatPrefabPath), hat.transform.position, hat.transform.rotation);
 		hatItemPreview.transform.parent = hat.transform;
 		hatItemPreview.transform.localScale = Vector3.one;
 	}
