@@ -5,7 +5,7 @@ public class GuestLoginButton : MonoBehaviour {
 	public UILabel buttonText;
 	public GameObject registerBtn;
 	
-	private bool  log;
+	private bool  loggedIn;
 	
 	void Start ()
 	{
@@ -20,12 +20,12 @@ public class GuestLoginButton : MonoBehaviour {
 		if (Idnet.User.LoggedIn ()) {
 			transform.localPosition = Vector3.down * 448f;
 			buttonText.text = "Play";
-			log = true;
+			loggedIn = true;
 			registerBtn.SetActive(false);
 		} else {
 			transform.localPosition = Vector3.down * 653f;
 			buttonText.text = "Play as Guest";
-			log = false;
+			loggedIn = false;
 			registerBtn.SetActive(true);
 		}
 	}
@@ -35,7 +35,7 @@ public class GuestLoginButton : MonoBehaviour {
 	/// </summary>
 	public void OnClick ()
 	{
-		if (log) {
+		if (loggedIn) {
 			manager.onLoginSuccess();
 			SetButton ();
 		} else {
@@ -47,7 +47,7 @@ public class GuestLoginButton : MonoBehaviour {
 	void Update()
 	{
 		// Polls so the button updates when login finishes outside this script.
-		if (!log && Idnet.User.LoggedIn () ) {
+		if (!loggedIn && Idnet.User.LoggedIn () ) {
 			SetButton ();
 		}
 	}

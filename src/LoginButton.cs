@@ -5,7 +5,7 @@ public class LoginButton : MonoBehaviour {
 	public UILabel logged;
 	public GuestLoginButton guestBtn;
 
-	private bool  log;
+	private bool  loggedIn;
 
 	void Start ()
 	{
@@ -19,17 +19,17 @@ public class LoginButton : MonoBehaviour {
 	{
 		if (Idnet.User.LoggedIn ()) {
 			logged.text = "Logout";
-			log = true;
+			loggedIn = true;
 		} else {
 			logged.text = "Login";
-			log = false;
+			loggedIn = false;
 		}
 		guestBtn.SetButton ();
 	}
 
 	void Update()
 	{
-		if (!log && Idnet.User.LoggedIn () ) {
+		if (!loggedIn && Idnet.User.LoggedIn () ) {
 			SetButton ();
 		}
 	}
@@ -39,7 +39,7 @@ public class LoginButton : MonoBehaviour {
 	/// </summary>
 	public void OnClick ()
 	{
-		if (log) {
+		if (loggedIn) {
 			Idnet.I.Logout (null);
 			SetButton ();
 		} else {
