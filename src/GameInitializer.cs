@@ -8,7 +8,7 @@ public class GameInitializer : MonoBehaviour {
     [SerializeField] private GameObject pleaseWait;
     [SerializeField] private GameObject connectionLabel;
     [SerializeField] private float timeout;
-    float ntime = 0;
+    float waitedTime = 0;
     void Update()
     {
         if(CBManager.Instance.IsUserObjectLoaded)
@@ -16,8 +16,8 @@ public class GameInitializer : MonoBehaviour {
             Application.LoadLevel(firstLevelToLoad);
         }        
 
-        ntime += Time.deltaTime;
-        if (ntime >= timeout)
+        waitedTime += Time.deltaTime;
+        if (waitedTime >= timeout)
         {
             connectionLabel.SetActive(true);
         }
