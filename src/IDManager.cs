@@ -341,9 +341,9 @@ public class IDManager : MonoBehaviour {
         }
         AchievementObject achievement = AchievementList.Find(w => w.name == name);
 
-        Idnet.AchievementUnlocker cube = new Idnet.AchievementUnlocker(achievement.name, achievement.key);
+        Idnet.AchievementUnlocker unlocker = new Idnet.AchievementUnlocker(achievement.name, achievement.key);
 
-        Idnet.Idnet.I.UnlockAchievement(cube, (unlockAchievementsException) =>
+        Idnet.Idnet.I.UnlockAchievement(unlocker, (unlockAchievementsException) =>
         {
             if (unlockAchievementsException != null)
             {
