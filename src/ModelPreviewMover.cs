@@ -10,7 +10,7 @@ public class ModelPreviewMover : MonoBehaviour {
     UIEventListener uiListener;
 
     bool rotating;
-    Vector3 deltaMousePos;
+    Vector3 pressMousePos;
 	
     void Awake()
     {
@@ -29,7 +29,7 @@ public class ModelPreviewMover : MonoBehaviour {
     {
         Debug.Log(state);
         rotating = state;
-        deltaMousePos = new Vector3(Input.mousePosition.x, Input.mousePosition.y, Input.mousePosition.z);
+        pressMousePos = new Vector3(Input.mousePosition.x, Input.mousePosition.y, Input.mousePosition.z);
     }
 
     void Update()
@@ -49,7 +49,7 @@ public class ModelPreviewMover : MonoBehaviour {
     {
         // Measured from the press position, not the last frame. Holding the mouse still away from
         // that point keeps the model spinning.
-        float deltaX = Input.mousePosition.x - deltaMousePos.x;
+        float deltaX = Input.mousePosition.x - pressMousePos.x;
 
         deltaX *= sensitivity;
 
