@@ -8,19 +8,15 @@ public class CleanUpInitializer : MonoBehaviour {
 	public IDManager ID;
 	public Analytics AL;
 	void Start () {
-	IDManager[] TempID = GameObject.FindObjectsOfType<IDManager>();
-		
-		foreach (IDManager go in TempID) {
-			if (go != ID) {
-				Destroy (go.gameObject);
+		foreach (IDManager idManager in GameObject.FindObjectsOfType<IDManager>()) {
+			if (idManager != ID) {
+				Destroy (idManager.gameObject);
 			}
 		}
 
-		Analytics[] TempAL = GameObject.FindObjectsOfType<Analytics>();
-		
-		foreach (Analytics go in TempAL) {
-			if (go != AL) {
-				Destroy (go.gameObject);
+		foreach (Analytics analytics in GameObject.FindObjectsOfType<Analytics>()) {
+			if (analytics != AL) {
+				Destroy (analytics.gameObject);
 			}
 		}
 	}
