@@ -8,8 +8,7 @@ public class BankGUI : MonoBehaviour {
 	private void UpdateCoins() {
 
 		// Thousands separators with at least one digit, e.g. 12345 shows as 12,345.
-		string formattedCoins = string.Format ("{0:#,###0}", bankManager.Coins);
-		coinLabel.text = formattedCoins;
+		coinLabel.text = string.Format ("{0:#,###0}", bankManager.Coins);
 	}
 
 	private void Update () {

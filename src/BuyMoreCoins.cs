@@ -92,11 +92,9 @@ public class BuyMoreCoins : MonoBehaviour
 		for(int i=0;i<coinAmounts.Length;i++)
 		{
 			var amountFormatted = string.Format("{0:#,###0}", coinAmounts[i]);
-			var amountString = string.Format(COIN_STRING, amountFormatted);
-			coinAmountLabels[i].text = amountString;
+			coinAmountLabels[i].text = string.Format(COIN_STRING, amountFormatted);
 
-			var priceString = string.Format("{0:c}", coinUSDCost[i]);
-			coinUSDLabels[i].text = priceString;
+			coinUSDLabels[i].text = string.Format("{0:c}", coinUSDCost[i]);
 		}
 	}
 

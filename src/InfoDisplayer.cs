@@ -12,8 +12,7 @@ public class InfoDisplayer : MonoBehaviour
     public void DisplayInfo(string info)
     {
         NGUITools.SetActive(infoDisplayerObject, true);
-        UIPlayAnimation anim = infoDisplayerObject.GetComponent<UIPlayAnimation>();
-        anim.SendMessage("OnClick");
+        infoDisplayerObject.GetComponent<UIPlayAnimation>().SendMessage("OnClick");
 
         GUIBlocker.Instance.BlockGUI();
 

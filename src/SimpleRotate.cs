@@ -17,8 +17,7 @@ public class SimpleRotate : MonoBehaviour {
 	}
 
     void RotateUpdate() {
-        Vector3 dir = GetDir();
-        transform.Rotate(dir * Time.deltaTime * speed);
+        transform.Rotate(GetDir() * Time.deltaTime * speed);
     }
 
     Vector3 GetDir() {

@@ -217,8 +217,7 @@ public class StoreGUI : MonoBehaviour {
             break;
         }
  
-        StoreItem storeitem = currentItems[index];
-        return storeitem;
+        return currentItems[index];
     }
 
     int FindItemIndex(int itemID) {
@@ -329,9 +328,7 @@ public class StoreGUI : MonoBehaviour {
             confirmButtonListener.onClick += PurchaseCurrentItem;
 
             NGUITools.SetActive(coinCostsLabel.gameObject, true);
-            string buyCostFormat = string.Format("{0:N0}", cost);
-
-            coinCostsLabel.text = buyCostFormat;
+            coinCostsLabel.text = string.Format("{0:N0}", cost);
         }
     }
 
