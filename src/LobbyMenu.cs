@@ -41,7 +41,7 @@ public class LobbyMenu : MonoBehaviour {
 				butt.transform.localScale = Vector3.one;
 				// Each button sits buttonHeight below the last; e.g. height 60, third button is
 				// 120 down.
-				butt.transform.localPosition += Vector3.down * (float)(buttonHeight * i);
+				butt.transform.localPosition += Vector3.down * (buttonHeight * i);
 				// The index is stored in the name and parsed back in RoomClick.
 				butt.name = System.Array.IndexOf (roomList, rm).ToString ();
 				lobbyButton lb = butt.GetComponent<lobbyButton> ();
