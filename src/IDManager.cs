@@ -109,7 +109,7 @@ public class IDManager : MonoBehaviour {
             return;
         }
 
-        if (Application.loadedLevel != 2)
+        if (Application.loadedLevel != (int)CommonScenes.Game)
             GUIBlocker.Instance.BlockGUI();
 
         Idnet.Idnet.I.LoginRegister((loginRegisterException) =>
@@ -117,7 +117,7 @@ public class IDManager : MonoBehaviour {
             if (loginRegisterException != null)
             {
                 Debug.Log("Login / Register failed.");
-                if (Application.loadedLevel != 2)
+                if (Application.loadedLevel != (int)CommonScenes.Game)
                 GUIBlocker.Instance.UnBlockGUI();
             }
             else
@@ -132,7 +132,7 @@ public class IDManager : MonoBehaviour {
                     Debug.Log("User decided not to login.");
                 }
 
-                if (Application.loadedLevel != 2)
+                if (Application.loadedLevel != (int)CommonScenes.Game)
                 GUIBlocker.Instance.UnBlockGUI();
             }
         });
@@ -341,9 +341,9 @@ public class IDManager : MonoBehaviour {
         }
         AchievementObject achievement = AchievementList.Find(w => w.name == name);
 
-        Idnet.AchievementUnlocker cube = new Idnet.AchievementUnlocker(achievement.name, achievement.key);
+        Idnet.AchievementUnlocker unlocker = new Idnet.AchievementUnlocker(achievement.name, achievement.key);
 
-        Idnet.Idnet.I.UnlockAchievement(cube, (unlockAchievementsException) =>
+        Idnet.Idnet.I.UnlockAchievement(unlocker, (unlockAchievementsException) =>
         {
             if (unlockAchievementsException != null)
             {
@@ -385,10 +385,10 @@ public class IDManager : MonoBehaviour {
         return new UserObject
         {
             deviceID = SystemInfo.deviceUniqueIdentifier,
-            Fame = 5,
+            Fame = FameManager.MAX_FAME,
             Coins = 0,
-            CurrentChar = 100,
-            CurrentHat = 499,
+            CurrentChar = CharSetupTracker.DEFAULT_CHAR_ID,
+            CurrentHat = CharSetupTracker.DEFAULT_HAT_ID,
             lastFameTimestamp = System.DateTime.UtcNow.ToBinary(),
             PurchasedItems = new int[] { },
             trackTimes = new TrackTime[] { },
