@@ -32,7 +32,7 @@ public static class HatPopper {
     static void SetHat(HatJoint joint, string hatPrefab, bool main = false)
     {
         if (hatPrefab.Length == 0) return;
-        GameObject hatObj = (GameObject)Object.Instantiate(Resources.Load("StoreChars/Hats/" + hatPrefab), joint.transform.position, joint.transform.rotation);
+        GameObject hatObj = (GameObject)Object.Instantiate(Resources.Load(ResourcePaths.STORE_ITEMS + ResourcePaths.STORE_HATS + hatPrefab), joint.transform.position, joint.transform.rotation);
         hatObj.transform.parent = joint.transform;
         hatObj.transform.localScale = Vector3.one;
         joint.HatOn();
