@@ -109,11 +109,11 @@ public class Client : Photon.MonoBehaviour {
         if (PhotonNetwork.connected)
         {
             Debug.Log("Connected. Entering room");
-            if (PlayerPrefs.HasKey("Level To Load"))
+            if (PlayerPrefs.HasKey(LevelSelectGUI.LEVEL_TO_LOAD_KEY))
             {
-                customRoomProps["level"] = PlayerPrefs.GetInt("Level To Load");
+                customRoomProps["level"] = PlayerPrefs.GetInt(LevelSelectGUI.LEVEL_TO_LOAD_KEY);
                 customRoomProps["hostName"] = PlayerPrefs.GetString("PlayerNickname");
-                PlayerPrefs.DeleteKey("Level To Load");
+                PlayerPrefs.DeleteKey(LevelSelectGUI.LEVEL_TO_LOAD_KEY);
 
                 PhotonNetwork.CreateRoom(null, true, true, 4, customRoomProps, lobbyProps);
             }

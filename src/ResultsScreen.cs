@@ -51,7 +51,7 @@ public class ResultsScreen : MonoBehaviour
 		PhotonNetwork.Disconnect();
 		
 		// Stored so the title menu opens on the Store screen after it loads.
-		PlayerPrefs.SetInt("Main Menu Screen",(int) MainMenuSorter.Panel.Store);
+		PlayerPrefs.SetInt(MainMenuSorter.MAIN_MENU_RETURN_KEY,(int) MainMenuSorter.Panel.Store);
 		Application.LoadLevel("Title Menu");
 	}
 }
