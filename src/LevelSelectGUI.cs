@@ -181,7 +181,7 @@ public class LevelSelectGUI : MonoBehaviour
 		{
 			LevelData data = currentWorld.levelData[i];
 
-			GameObject go = (GameObject)Instantiate(slideTemplate.gameObject, 
+			GameObject go = Instantiate(slideTemplate.gameObject, 
 				levelSelectGrid.transform.position, levelSelectGrid.transform.rotation);
 			go.transform.parent = levelSelectGrid.transform;
 			go.transform.localScale = Vector3.one;

@@ -36,7 +36,7 @@ public class LobbyMenu : MonoBehaviour {
 		Buttons = new GameObject[roomList.Length];
 		foreach (RoomInfo rm in roomList) {
 			if (rm.open) {
-				GameObject butt = Instantiate (buttonTemplate, buttonPos.position, Quaternion.identity) as GameObject;
+				GameObject butt = Instantiate (buttonTemplate, buttonPos.position, Quaternion.identity);
 				butt.transform.parent = buttonPos.parent;
 				butt.transform.localScale = Vector3.one;
 				// Each button sits buttonHeight below the last; e.g. height 60, third button is
